@@ -29,6 +29,11 @@ public class AdManager : MonoBehaviour
         SOCCER_ON_DESK,         // 机でサッカー
     }
 
+    // Spot numbers for ShowiMobileTextPopUp and ShowInterstitial.
+    public static class iMOBILE_POPUP_POS { public const int TITLE_START = 0; }
+    public static class INTERSTITIAL_POS { public const int BACK_TO_TITLE = 0; }
+    public static class FULLSCREEN { public const int RESULT1 = 1; }
+
     public enum I_MOBILE_NATIVE_DATA_LOAD_TYPE : int
     {
         NONE = 0,
@@ -976,7 +981,7 @@ public class AdManager : MonoBehaviour
         appQuitDialog.Show(true);
     }
 
-    public void ShowBanner(BANNER_POS _pos, bool _flg)
+    public void ShowBanner(BANNER_POS _pos, bool _flg = true)
     {
         // While offline both showing and hiding are skipped, so visibility stays as it was.
         if (Application.internetReachability == NetworkReachability.NotReachable)

@@ -717,25 +717,25 @@ public class Scene_Title : StateBaseClass
 		switch (showRecommendAppNo) 
 		{
 		case 0:
-			url = AdManager.IM_NATIVE_HOUSE_AD_URL[(int)AdManager.IM_NATIVE_HOUSE_AD_NAME.ERASERPARTY];
+			url = AdManager.IM_NATIVE_HOUSE_AD_URL[(int)AdManager.NATIVE_HOUSE_AD_TYPE.ERASER_PARTY];
 			break;
 		case 1:
-			url = AdManager.IM_NATIVE_HOUSE_AD_URL[(int)AdManager.IM_NATIVE_HOUSE_AD_NAME.GOLF_ON_DESK];
+			url = AdManager.IM_NATIVE_HOUSE_AD_URL[(int)AdManager.NATIVE_HOUSE_AD_TYPE.GOLF_ON_DESK];
 			break;
 		case 2:
-			url = AdManager.IM_NATIVE_HOUSE_AD_URL[(int)AdManager.IM_NATIVE_HOUSE_AD_NAME.RULER_BATTLE];
+			url = AdManager.IM_NATIVE_HOUSE_AD_URL[(int)AdManager.NATIVE_HOUSE_AD_TYPE.RULER_BATTLE];
 			break;
 		case 3:
-			url = AdManager.IM_NATIVE_HOUSE_AD_URL[(int)AdManager.IM_NATIVE_HOUSE_AD_NAME.TABLETENNIS_ON_DESK];
+			url = AdManager.IM_NATIVE_HOUSE_AD_URL[(int)AdManager.NATIVE_HOUSE_AD_TYPE.TABLE_TENNIS_ON_DESK];
 			break;
 		case 4:
-			url = AdManager.IM_NATIVE_HOUSE_AD_URL[(int)AdManager.IM_NATIVE_HOUSE_AD_NAME.BASEBALL_ON_DESK];
+			url = AdManager.IM_NATIVE_HOUSE_AD_URL[(int)AdManager.NATIVE_HOUSE_AD_TYPE.BASEBALL_ON_DESK];
 			break;
 		case 5:
-			url = AdManager.IM_NATIVE_HOUSE_AD_URL[(int)AdManager.IM_NATIVE_HOUSE_AD_NAME.SOCCER_ON_DESK];
+			url = AdManager.IM_NATIVE_HOUSE_AD_URL[(int)AdManager.NATIVE_HOUSE_AD_TYPE.SOCCER_ON_DESK];
 			break;
 		default:
-			url = AdManager.IM_NATIVE_HOUSE_AD_URL[(int)AdManager.IM_NATIVE_HOUSE_AD_NAME.ERASERPARTY];
+			url = AdManager.IM_NATIVE_HOUSE_AD_URL[(int)AdManager.NATIVE_HOUSE_AD_TYPE.ERASER_PARTY];
 			break;
 		}
 
