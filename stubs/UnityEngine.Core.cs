@@ -86,6 +86,7 @@ namespace UnityEngine
 
 		public string tag = "Untagged";
 		public int layer;
+		public bool isStatic;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
@@ -121,6 +122,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			if (type == typeof(Transform)) return transform;
+			if (type == typeof(RectTransform)) return transform as RectTransform ?? (RectTransform)(mTransform = mTransform.ReplaceWith(new RectTransform()));
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (var t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
 					if (t != null && GetComponent(t) == null) AddComponent(t);
@@ -268,7 +270,7 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		[NonSerialized] internal bool awoken, started, isOn;
+		[NonSerialized] internal bool lcAwoken, lcStarted, lcOn;   // lifecycle: Awake ran, Start ran, OnEnable ran (not since OnDisable)
 
 		public static void print(object message) { Debug.Log(message); }
 
@@ -321,6 +323,15 @@ namespace UnityEngine
 			EngineLoop.ActivityChanged(gameObject, was);
 		}
 		static float Div(float a, float b) { return b == 0f ? a : a / b; }
+		internal Transform ReplaceWith(Transform t)
+		{
+			t.go = go; t.mPos = mPos; t.mRot = mRot; t.mScale = mScale; t.mParent = mParent; t.children = children;
+			foreach (var c in children) c.mParent = t;
+			if (mParent != null) mParent.children[mParent.children.IndexOf(this)] = t;
+			go.comps[go.comps.IndexOf(this)] = t;
+			destroyed = true;
+			return t;
+		}
 		internal void DetachForDestroy() { if (mParent != null) mParent.children.Remove(this); mParent = null; }
 
 		public Transform root { get { var t = this; while (t.mParent != null) t = t.mParent; return t; } }

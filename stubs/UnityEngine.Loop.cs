@@ -25,10 +25,6 @@ namespace UnityEngine
 		public static IReadOnlyList<string> Log { get { return log; } }
 		/// <summary>Also write log lines to the console.</summary>
 		public static bool EchoLog;
-		/// <summary>Runs once a frame after coroutines and before LateUpdate (tweens hook here).</summary>
-		public static event Action FrameTick;
-		/// <summary>Runs at the end of Reset() (libraries clear their own state here).</summary>
-		public static event Action Resetting;
 
 		/// <summary>One frame.</summary>
 		public static void Step()
@@ -40,8 +36,8 @@ namespace UnityEngine
 				pendingStarts.Clear();
 				foreach (var mb in list)
 				{
-					if (mb.started || mb.destroyed || !mb.isOn) continue;
-					mb.started = true;
+					if (mb.lcStarted || mb.destroyed || !mb.lcOn) continue;
+					mb.lcStarted = true;
 					if (Call(mb, "Start") is IEnumerator e) Coroutines.Start(mb, e, null);
 				}
 			}
@@ -49,7 +45,6 @@ namespace UnityEngine
 			RunAll("Update");
 			RunInvokes();
 			Coroutines.Run(false);
-			try { FrameTick?.Invoke(); } catch (Exception ex) { LogException(ex); }
 			RunAll("LateUpdate");
 			Coroutines.Run(true);
 			foreach (var d in pendingDestroys.ToArray())
@@ -77,7 +72,6 @@ namespace UnityEngine
 			EngineInput.Clear();
 			Resources.ClearCache();
 			Physics.gravity = new Vector3(0f, -9.81f, 0f);
-			Resetting?.Invoke();
 		}
 
 		/// <summary>The asset that Resources.Load(path) returns; a GameObject put here becomes a prefab (out of the scene).</summary>
@@ -127,35 +121,35 @@ namespace UnityEngine
 		static void RunAll(string method)
 		{
 			foreach (var mb in behaviours.ToArray())
-				if (mb.started && mb.isOn && !mb.destroyed) Call(mb, method);
+				if (mb.lcStarted && mb.lcOn && !mb.destroyed) Call(mb, method);
 		}
 
 		internal static void Wake(MonoBehaviour mb)
 		{
 			if (mb.destroyed) return;
-			if (!mb.awoken)
+			if (!mb.lcAwoken)
 			{
-				mb.awoken = true;
+				mb.lcAwoken = true;
 				Call(mb, "Awake");
 				if (mb.destroyed || !mb.go.Live) return;
 			}
-			if (mb.enabled && !mb.isOn)
+			if (mb.enabled && !mb.lcOn)
 			{
-				mb.isOn = true;
+				mb.lcOn = true;
 				Call(mb, "OnEnable");
-				if (!mb.started) pendingStarts.Add(mb);
+				if (!mb.lcStarted) pendingStarts.Add(mb);
 			}
 		}
 		static void Sleep(MonoBehaviour mb)
 		{
-			if (mb.isOn) { mb.isOn = false; Call(mb, "OnDisable"); }
+			if (mb.lcOn) { mb.lcOn = false; Call(mb, "OnDisable"); }
 			Coroutines.Stop(mb, c => true);
 		}
 		internal static void EnabledChanged(MonoBehaviour mb)
 		{
-			if (!mb.awoken || mb.destroyed || !mb.go.Live) return;
-			if (mb.enabled && !mb.isOn) { mb.isOn = true; Call(mb, "OnEnable"); if (!mb.started) pendingStarts.Add(mb); }
-			else if (!mb.enabled && mb.isOn) { mb.isOn = false; Call(mb, "OnDisable"); }
+			if (!mb.lcAwoken || mb.destroyed || !mb.go.Live) return;
+			if (mb.enabled && !mb.lcOn) { mb.lcOn = true; Call(mb, "OnEnable"); if (!mb.lcStarted) pendingStarts.Add(mb); }
+			else if (!mb.enabled && mb.lcOn) { mb.lcOn = false; Call(mb, "OnDisable"); }
 		}
 		/// <summary>After a SetActive or a new parent: wake or put to sleep what changed state.</summary>
 		internal static void ActivityChanged(GameObject go, bool wasLive)
@@ -204,8 +198,8 @@ namespace UnityEngine
 			if (c.destroyed) return;
 			if (c is MonoBehaviour mb)
 			{
-				if (mb.isOn) { mb.isOn = false; Call(mb, "OnDisable"); }
-				if (mb.awoken) Call(mb, "OnDestroy");
+				if (mb.lcOn) { mb.lcOn = false; Call(mb, "OnDisable"); }
+				if (mb.lcAwoken) Call(mb, "OnDestroy");
 			}
 			c.destroyed = true;
 		}
@@ -394,6 +388,7 @@ namespace UnityEngine
 		{
 			var go = new GameObject(src.name) { tag = src.tag, layer = src.layer };
 			go.activeFlag = src.activeFlag;
+			if (src.transform is RectTransform) go.AddComponent(typeof(RectTransform));
 			map[src] = go;
 			map[src.transform] = go.transform;
 			foreach (var c in src.comps)

@@ -8,6 +8,7 @@ namespace UnityEngine
 	{
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
+		public void Set(float nx, float ny) { x = nx; y = ny; }
 		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
 		public static Vector2 one { get { return new Vector2(1f, 1f); } }
 		public static Vector2 up { get { return new Vector2(0f, 1f); } }
@@ -258,9 +259,11 @@ namespace UnityEngine
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static float Min(params float[] v) { float m = v[0]; foreach (var x in v) if (x < m) m = x; return m; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
+		public static int Min(params int[] v) { int m = v[0]; foreach (var x in v) if (x < m) m = x; return m; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static float Max(params float[] v) { float m = v[0]; foreach (var x in v) if (x > m) m = x; return m; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
+		public static int Max(params int[] v) { int m = v[0]; foreach (var x in v) if (x > m) m = x; return m; }
 		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 		public static float Floor(float f) { return (float)Math.Floor(f); }
 		public static float Ceil(float f) { return (float)Math.Ceiling(f); }

@@ -244,3 +244,73 @@ namespace UnityEngine
 		internal static void Clear() { EndFrame(); keysUp.Clear(); held = false; position = Vector3.zero; }
 	}
 }
+
+namespace UnityEngine
+{
+	public static class SystemInfo
+	{
+		/// <summary>A stable made-up id for this machine.</summary>
+		public static string deviceUniqueIdentifier
+		{
+			get
+			{
+				var h = System.Security.Cryptography.SHA1.HashData(System.Text.Encoding.UTF8.GetBytes("device:" + Environment.MachineName));
+				return Convert.ToHexString(h).ToLowerInvariant();
+			}
+		}
+		public static string deviceModel { get { return "Stand-in Device"; } }
+		public static string operatingSystem { get { return "Android OS (stand-in)"; } }
+	}
+
+	/// <summary>The platform's game service is absent: never signed in, every request answers false.</summary>
+	public static class Social
+	{
+		public static SocialPlatforms.ILocalUser localUser { get; } = new SocialPlatforms.LocalUser();
+		public static void ReportScore(long score, string board, Action<bool> callback) { callback?.Invoke(false); }
+		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { callback?.Invoke(false); }
+		public static void ShowLeaderboardUI() { }
+		public static void ShowAchievementsUI() { }
+	}
+
+	/// <summary>The Android Java bridge: no Java here, every call answers a default (a blank object for objects).</summary>
+	public class AndroidJavaObject : IDisposable
+	{
+		public AndroidJavaObject(string className, params object[] args) { }
+		public void Call(string methodName, params object[] args) { }
+		public T Call<T>(string methodName, params object[] args) { return Blank<T>(); }
+		public void CallStatic(string methodName, params object[] args) { }
+		public T CallStatic<T>(string methodName, params object[] args) { return Blank<T>(); }
+		public T Get<T>(string fieldName) { return Blank<T>(); }
+		public T GetStatic<T>(string fieldName) { return Blank<T>(); }
+		public void Dispose() { }
+		static T Blank<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("") : default(T); }
+	}
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className) { }
+	}
+
+	public class WWW
+	{
+		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
+		public static string EscapeURL(string s, System.Text.Encoding e) { return Uri.EscapeDataString(s); }
+	}
+}
+
+namespace UnityEngine.SocialPlatforms
+{
+	public interface ILocalUser
+	{
+		bool authenticated { get; }
+		string userName { get; }
+		string id { get; }
+		void Authenticate(Action<bool> callback);
+	}
+	sealed class LocalUser : ILocalUser
+	{
+		public bool authenticated { get { return false; } }
+		public string userName { get { return ""; } }
+		public string id { get { return "0"; } }
+		public void Authenticate(Action<bool> callback) { callback?.Invoke(false); }
+	}
+}
