@@ -12,20 +12,14 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f, pitch = 1f, time;
-		public bool loop, mute, playOnAwake = true;
+		public bool loop, mute;
 		[NonSerialized] bool playing;
 		/// <summary>True from Play until Stop (no clip ever ends by itself here).</summary>
 		public bool isPlaying { get { return playing; } }
-		public void Play() { playing = true; time = 0f; }
+		public void Play() { playing = true; }
 		public void Stop() { playing = false; }
 		public void Pause() { playing = false; }
 		public void PlayOneShot(AudioClip clip) { }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
-	}
-
-	public class AudioListener : Behaviour
-	{
-		public static float volume = 1f;
-		public static bool pause;
 	}
 }

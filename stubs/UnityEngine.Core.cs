@@ -10,7 +10,6 @@ namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 	public enum Space { World, Self }
-	public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52, HideAndDontSave = 61 }
 
 	public class Object
 	{
@@ -20,7 +19,6 @@ namespace UnityEngine
 		string mName = "";
 
 		public virtual string name { get { return mName; } set { mName = value; } }
-		public int GetInstanceID() { return mId; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		internal virtual bool IsAlive { get { return !destroyed; } }
@@ -116,8 +114,6 @@ namespace UnityEngine
 			EngineLoop.ActivityChanged(this, was);
 		}
 
-		public bool CompareTag(string t) { return tag == t; }
-
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
 		{
@@ -138,11 +134,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(string type)
-		{
-			foreach (var c in comps) if (c.GetType().Name == type) return c;
-			return null;
-		}
 		public T[] GetComponents<T>() { var r = new List<T>(); foreach (var c in comps) if (c is T t) r.Add(t); return r.ToArray(); }
 		public T GetComponentInChildren<T>() { var a = GetComponentsInChildren<T>(false); return a.Length > 0 ? a[0] : default(T); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
@@ -178,16 +169,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) { Messages.Send(this, methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { Messages.Send(this, methodName, value, options); }
 		public void SendMessage(string methodName, SendMessageOptions options) { Messages.Send(this, methodName, Messages.NoArg, options); }
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, Messages.NoArg, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-		{
-			foreach (var go in GetComponentsInChildren<Transform>()) Messages.Send(go.gameObject, methodName, value, SendMessageOptions.DontRequireReceiver);
-		}
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			for (var t = transform; t != null; t = t.parent) Messages.Send(t.gameObject, methodName, value, SendMessageOptions.DontRequireReceiver);
-		}
 
 		public static GameObject Find(string name)
 		{
@@ -207,18 +188,6 @@ namespace UnityEngine
 			foreach (var go in EngineLoop.SceneObjects()) if (go.name == name) return go;
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (var go in EngineLoop.SceneObjects()) if (go.tag == tag) return go;
-			return null;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			var r = new List<GameObject>();
-			foreach (var go in EngineLoop.SceneObjects()) if (go.tag == tag) r.Add(go);
-			return r.ToArray();
-		}
 	}
 
 	public class Component : Object
@@ -229,10 +198,8 @@ namespace UnityEngine
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public bool CompareTag(string t) { return go.tag == t; }
 
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public Component GetComponent(string type) { return go.GetComponent(type); }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
@@ -251,10 +218,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
 		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
-		public void BroadcastMessage(string methodName) { go.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object value) { go.BroadcastMessage(methodName, value); }
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { go.BroadcastMessage(methodName, value, options); }
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessageUpwards(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -265,35 +228,27 @@ namespace UnityEngine
 			get { return mEnabled; }
 			set { if (mEnabled == value) return; mEnabled = value; if (this is MonoBehaviour mb) EngineLoop.EnabledChanged(mb); }
 		}
-		public bool isActiveAndEnabled { get { return mEnabled && go.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
 		[NonSerialized] internal bool lcAwoken, lcStarted, lcOn;   // lifecycle: Awake ran, Start ran, OnEnable ran (not since OnDisable)
 
-		public static void print(object message) { Debug.Log(message); }
-
-		public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine, null); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, Messages.NoArg); }
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
 			var m = Messages.Find(GetType(), methodName, value != Messages.NoArg ? 1 : 0, false);
 			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
 			var e = (IEnumerator)Messages.Invoke(this, m, value);
-			return e == null ? null : Coroutines.Start(this, e, methodName);
+			return e == null ? null : Coroutines.Start(this, e);
 		}
-		public void StopCoroutine(string methodName) { Coroutines.Stop(this, c => c.methodName == methodName); }
 		public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, c => c.root == routine); }
-		public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, c => c == routine); }
 		public void StopAllCoroutines() { Coroutines.Stop(this, c => true); }
 
 		public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke() { EngineLoop.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { EngineLoop.CancelInvoke(this, methodName); }
-		public bool IsInvoking() { return EngineLoop.IsInvoking(this, null); }
-		public bool IsInvoking(string methodName) { return EngineLoop.IsInvoking(this, methodName); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -338,11 +293,6 @@ namespace UnityEngine
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-		public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null, true); }
-		public int GetSiblingIndex() { return mParent == null ? 0 : mParent.children.IndexOf(this); }
-		public void SetSiblingIndex(int i) { if (mParent == null) return; mParent.children.Remove(this); mParent.children.Insert(Math.Min(Math.Max(i, 0), mParent.children.Count), this); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 
 		public Transform Find(string name)
 		{
@@ -357,7 +307,6 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string name) { return Find(name); }
-		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.mParent) if (t == p) return true; return false; }
 
 		public Vector3 localPosition { get { return mPos; } set { mPos = value; } }
 		public Quaternion localRotation { get { return mRot; } set { mRot = value.Normalized(); } }
@@ -386,7 +335,6 @@ namespace UnityEngine
 			var v = mPos + mRot * Vector3.Scale(mScale, p);
 			return mParent == null ? v : mParent.TransformPoint(v);
 		}
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			if (mParent != null) p = mParent.InverseTransformPoint(p);
@@ -394,14 +342,10 @@ namespace UnityEngine
 			return new Vector3(Div(v.x, mScale.x), Div(v.y, mScale.y), Div(v.z, mScale.z));
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 TransformDirection(float x, float y, float z) { return rotation * new Vector3(x, y, z); }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		public void Translate(Vector3 v) { Translate(v, Space.Self); }
 		public void Translate(Vector3 v, Space relativeTo) { position += relativeTo == Space.World ? v : TransformDirection(v); }
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-		public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
-		public void Translate(Vector3 v, Transform relativeTo) { position += relativeTo == null ? v : relativeTo.TransformDirection(v); }
 
 		public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
 		public void Rotate(Vector3 euler, Space relativeTo)
@@ -411,7 +355,6 @@ namespace UnityEngine
 			else rotation = q * rotation;
 		}
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-		public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
 		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
 		public void Rotate(Vector3 axis, float angle, Space relativeTo)
 		{
@@ -425,7 +368,6 @@ namespace UnityEngine
 			rotation = q * rotation;
 		}
 		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-		public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
@@ -438,9 +380,9 @@ namespace UnityEngine
 	public class PropertyAttribute : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
+	public class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
 	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
+	public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{

@@ -38,7 +38,7 @@ namespace UnityEngine
 				{
 					if (mb.lcStarted || mb.destroyed || !mb.lcOn) continue;
 					mb.lcStarted = true;
-					if (Call(mb, "Start") is IEnumerator e) Coroutines.Start(mb, e, null);
+					if (Call(mb, "Start") is IEnumerator e) Coroutines.Start(mb, e);
 				}
 			}
 			RunAll("FixedUpdate");
@@ -215,11 +215,6 @@ namespace UnityEngine
 			foreach (var i in invokes) if (i.mb == (object)mb && (name == null || i.name == name)) i.gone = true;
 			invokes.RemoveAll(i => i.gone);
 		}
-		internal static bool IsInvoking(MonoBehaviour mb, string name)
-		{
-			foreach (var i in invokes) if (!i.gone && i.mb == (object)mb && (name == null || i.name == name)) return true;
-			return false;
-		}
 		static void RunInvokes()
 		{
 			foreach (var i in invokes.ToArray())
@@ -289,7 +284,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator root;
-		internal string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal bool done, endOfFrame;
 		internal int waitFrame;
@@ -303,14 +297,14 @@ namespace UnityEngine
 		static bool inEndOfFrame;
 
 		internal static void Clear() { all.Clear(); }
-		internal static Coroutine Start(MonoBehaviour mb, IEnumerator e, string methodName)
+		internal static Coroutine Start(MonoBehaviour mb, IEnumerator e)
 		{
 			if (!mb.go.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine { owner = mb, root = e, methodName = methodName };
+			var c = new Coroutine { owner = mb, root = e };
 			c.stack.Push(e);
 			all.Add(c);
 			Advance(c);

@@ -11,7 +11,7 @@ namespace UnityEngine
 		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezePosition = 14,
 		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeRotation = 112, FreezeAll = 126
 	}
-	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+	public enum ForceMode { Force = 0, Impulse = 1 }
 
 	public class Rigidbody : Component
 	{
@@ -21,16 +21,8 @@ namespace UnityEngine
 		public RigidbodyConstraints constraints;
 		[NonSerialized] bool sleeping;
 
-		static Vector3 Change(Vector3 f, ForceMode mode, float mass)
-		{
-			switch (mode)
-			{
-				case ForceMode.Force: return f / mass * Time.fixedDeltaTime;
-				case ForceMode.Acceleration: return f * Time.fixedDeltaTime;
-				case ForceMode.Impulse: return f / mass;
-				default: return f;
-			}
-		}
+		/// <summary>The velocity change: an impulse at once, a force over one physics step.</summary>
+		static Vector3 Change(Vector3 f, ForceMode mode, float mass) { return mode == ForceMode.Impulse ? f / mass : f / mass * Time.fixedDeltaTime; }
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(Vector3 force, ForceMode mode) { if (!isKinematic) { velocity += Change(force, mode, mass); sleeping = false; } }
 		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
@@ -40,7 +32,6 @@ namespace UnityEngine
 		public void AddTorque(float x, float y, float z, ForceMode mode) { AddTorque(new Vector3(x, y, z), mode); }
 		public void AddTorque(Vector3 torque, ForceMode mode) { if (!isKinematic) { angularVelocity += Change(torque, mode, mass); sleeping = false; } }
 		public void MovePosition(Vector3 position) { transform.position = position; }
-		public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
 		public void Sleep() { sleeping = true; velocity = angularVelocity = Vector3.zero; }
 		public void WakeUp() { sleeping = false; }
 		/// <summary>Asleep after Sleep(), or while it has no motion.</summary>
@@ -53,39 +44,24 @@ namespace UnityEngine
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 	}
-	public class BoxCollider : Collider { public Vector3 center, size = Vector3.one; }
-	public class SphereCollider : Collider { public Vector3 center; public float radius = 0.5f; }
-	public class CapsuleCollider : Collider { public Vector3 center; public float radius = 0.5f, height = 2f; }
 	public class MeshCollider : Collider { public bool convex; }
 	public class Collider2D : Behaviour { }
 
 	public struct ContactPoint
 	{
 		public Vector3 point, normal;
-		public Collider thisCollider, otherCollider;
 	}
 
 	/// <summary>What OnCollision* receives: the other body. Tests build one with the stand-in's constructor.</summary>
 	public class Collision
 	{
 		public Collision() { }
-		public Collision(Collider other, Vector3 relativeVelocity, params ContactPoint[] contacts)
-		{
-			collider = other; this.relativeVelocity = relativeVelocity; this.contacts = contacts;
-		}
+		public Collision(Collider other, params ContactPoint[] contacts) { collider = other; this.contacts = contacts; }
 		public Collider collider { get; private set; }
 		public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
 		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
-		public Vector3 relativeVelocity { get; private set; }
 		public ContactPoint[] contacts { get; private set; } = new ContactPoint[0];
-	}
-
-	public struct Ray
-	{
-		public Vector3 origin, direction;
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
 	}
 
 	public struct RaycastHit
@@ -100,7 +76,6 @@ namespace UnityEngine
 	public struct LayerMask
 	{
 		int mask;
-		public int value { get { return mask; } set { mask = value; } }
 		public static implicit operator int(LayerMask m) { return m.mask; }
 		public static implicit operator LayerMask(int i) { return new LayerMask { mask = i }; }
 		static readonly string[] builtin = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
@@ -113,9 +88,6 @@ namespace UnityEngine
 	{
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -1) { hitInfo = default(RaycastHit); return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = -1) { return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -1) { hitInfo = default(RaycastHit); return false; }
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = -1) { return new RaycastHit[0]; }
 		public static bool CapsuleCast(Vector3 point1, Vector3 point2, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -1) { hitInfo = default(RaycastHit); return false; }
 		public static bool CheckSphere(Vector3 position, float radius, int layerMask = -1) { return false; }
 	}

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's platform side: Time, Debug, PlayerPrefs (a real store saved to a file),
 // Resources (tests' assets or blank placeholders), Application, Screen, Input with the stand-in's own
 // EngineInput (state set by tests and the start), SystemInfo, Social (never signed in), the Android Java bridge
-// (answers defaults), WWW helpers, Handheld and QualitySettings.
+// (answers defaults), WWW helpers and QualitySettings.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,14 +12,12 @@ namespace UnityEngine
 	public static class Time
 	{
 		internal static double timeD, unscaledD;
-		public const float FrameSeconds = 1f / 60f;
+		const float FrameSeconds = 1f / 60f;
 		public static float timeScale = 1f;
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get { return (float)timeD; } }
-		public static float unscaledTime { get { return (float)unscaledD; } }
 		public static float realtimeSinceStartup { get { return (float)unscaledD; } }
-		public static float timeSinceLevelLoad { get { return (float)timeD; } }
 		public static int frameCount { get; private set; }
 		public static float fixedDeltaTime = 0.02f;
 
@@ -40,15 +38,7 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { EngineLoop.LogLine(Text(message)); }
-		public static void Log(object message, Object context) { Log(message); }
-		public static void LogWarning(object message) { EngineLoop.LogLine("Warning: " + Text(message)); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { EngineLoop.LogLine("Error: " + Text(message)); }
-		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogException(Exception exception) { EngineLoop.LogException(exception); }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f) { }
-		public static void Break() { }
 		static string Text(object m) { return m == null ? "Null" : m.ToString(); }
 	}
 
@@ -81,8 +71,6 @@ namespace UnityEngine
 		public static float GetFloat(string key, float defaultValue) { return S.floats.TryGetValue(key, out var v) ? v : defaultValue; }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return S.strings.TryGetValue(key, out var v) ? v : defaultValue; }
-		public static bool HasKey(string key) { return S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key); }
-		public static void DeleteKey(string key) { Remove(key); }
 		public static void DeleteAll() { store = new Store(); }
 		public static void Save()
 		{
@@ -92,12 +80,7 @@ namespace UnityEngine
 		static void Remove(string key) { S.ints.Remove(key); S.floats.Remove(key); S.strings.Remove(key); }
 	}
 
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
-	}
-	public class ResourceRequest : AsyncOperation { public Object asset { get; internal set; } }
+	public class AsyncOperation : YieldInstruction { }
 
 	/// <summary>The game's assets are not here: a test's asset put with EngineLoop.PutResource, else a blank
 	/// placeholder named after the path (kept per path and type), and a log line saying so.</summary>
@@ -135,9 +118,9 @@ namespace UnityEngine
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum SystemLanguage { English = 10, Japanese = 22, Unknown = 42 }
+	public enum SystemLanguage { English = 10, Japanese = 22 }
 
 	public static class Application
 	{
@@ -145,8 +128,6 @@ namespace UnityEngine
 		public static SystemLanguage systemLanguage = SystemLanguage.Japanese;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static int targetFrameRate = -1;
-		public static bool isPlaying { get { return true; } }
-		public static string version = "1.0";
 		public static string persistentDataPath
 		{
 			get
@@ -160,38 +141,23 @@ namespace UnityEngine
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
 		public static void Quit() { Debug.Log("Application.Quit"); }
 		public static void LoadLevel(string name) { Debug.Log("Application.LoadLevel: " + name + " (an empty scene here)"); }
-		public static void LoadLevel(int index) { Debug.Log("Application.LoadLevel: " + index + " (an empty scene here)"); }
 	}
 
 	public static class Screen
 	{
 		public static int width = 640;
 		public static int height = 1136;
-		public static int sleepTimeout = -1;
 	}
 
 	public static class QualitySettings { public static int vSyncCount = 1; }
 
-	public static class Handheld { public static void Vibrate() { } }
 }
 
 namespace UnityEngine
 {
-	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Home = 278, Mouse0 = 323, Menu = 319 }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
-	public struct Touch
-	{
-		public int fingerId { get; internal set; }
-		public Vector2 position { get; internal set; }
-		public Vector2 deltaPosition { get; internal set; }
-		public float deltaTime { get; internal set; }
-		public int tapCount { get; internal set; }
-		public TouchPhase phase { get; internal set; }
-	}
-
-	public sealed class Gyroscope { public bool enabled; public Quaternion attitude = Quaternion.identity; }
-	public sealed class Compass { public bool enabled; public float trueHeading; }
+	public enum KeyCode { None = 0, Escape = 27, Home = 278, Menu = 319 }
+	public sealed class Gyroscope { public bool enabled; }
+	public sealed class Compass { public bool enabled; }
 
 	/// <summary>The device's input as the game sees it; the state comes only from EngineInput.</summary>
 	public static class Input
@@ -201,20 +167,9 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return button == 0 && EngineInput.down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && EngineInput.up; }
 		public static int touchCount { get { return EngineInput.held || EngineInput.up ? 1 : 0; } }
-		public static Touch GetTouch(int index)
-		{
-			if (index >= touchCount) throw new ArgumentException("Index out of bounds.");
-			var phase = EngineInput.down ? TouchPhase.Began : EngineInput.up ? TouchPhase.Ended
-				: EngineInput.delta != Vector3.zero ? TouchPhase.Moved : TouchPhase.Stationary;
-			return new Touch { fingerId = 0, position = EngineInput.position, deltaPosition = EngineInput.delta, deltaTime = Time.deltaTime, tapCount = 1, phase = phase };
-		}
-		public static Touch[] touches { get { return touchCount == 0 ? new Touch[0] : new[] { GetTouch(0) }; } }
-		public static bool multiTouchEnabled = true;
 		public static bool GetKey(KeyCode key) { return EngineInput.keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return EngineInput.keys.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return EngineInput.keysUp.Contains(key); }
-		public static float GetAxis(string axisName) { return 0f; }
-		public static Vector3 acceleration { get { return Vector3.zero; } }
 		public static readonly Gyroscope gyro = new Gyroscope();
 		public static readonly Compass compass = new Compass();
 	}
@@ -247,29 +202,12 @@ namespace UnityEngine
 
 namespace UnityEngine
 {
-	public static class SystemInfo
-	{
-		/// <summary>A stable made-up id for this machine.</summary>
-		public static string deviceUniqueIdentifier
-		{
-			get
-			{
-				var h = System.Security.Cryptography.SHA1.HashData(System.Text.Encoding.UTF8.GetBytes("device:" + Environment.MachineName));
-				return Convert.ToHexString(h).ToLowerInvariant();
-			}
-		}
-		public static string deviceModel { get { return "Stand-in Device"; } }
-		public static string operatingSystem { get { return "Android OS (stand-in)"; } }
-	}
-
 	/// <summary>The platform's game service is absent: never signed in, every request answers false.</summary>
 	public static class Social
 	{
 		public static SocialPlatforms.ILocalUser localUser { get; } = new SocialPlatforms.LocalUser();
 		public static void ReportScore(long score, string board, Action<bool> callback) { callback?.Invoke(false); }
-		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { callback?.Invoke(false); }
 		public static void ShowLeaderboardUI() { }
-		public static void ShowAchievementsUI() { }
 	}
 
 	/// <summary>The Android Java bridge: no Java here, every call answers a default (a blank object for objects).</summary>
@@ -302,15 +240,11 @@ namespace UnityEngine.SocialPlatforms
 	public interface ILocalUser
 	{
 		bool authenticated { get; }
-		string userName { get; }
-		string id { get; }
 		void Authenticate(Action<bool> callback);
 	}
 	sealed class LocalUser : ILocalUser
 	{
 		public bool authenticated { get { return false; } }
-		public string userName { get { return ""; } }
-		public string id { get { return "0"; } }
 		public void Authenticate(Action<bool> callback) { callback?.Invoke(false); }
 	}
 }

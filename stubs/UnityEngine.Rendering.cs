@@ -9,10 +9,8 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public bool orthographic;
-		public float orthographicSize = 5f, fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
+		public float orthographicSize = 5f, fieldOfView = 60f;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
-		public Color backgroundColor = Color.black;
-		public int cullingMask = -1;
 
 		/// <summary>The first enabled camera tagged "MainCamera" in the scene.</summary>
 		public static Camera main
@@ -50,52 +48,29 @@ namespace UnityEngine
 				((position.y - Screen.height * rect.y) / pixelHeight * 2f - 1f) * h.y, position.z);
 			return transform.position + transform.rotation * p;
 		}
-		public Vector3 WorldToViewportPoint(Vector3 position)
-		{
-			var s = WorldToScreenPoint(position);
-			return new Vector3((s.x - Screen.width * rect.x) / pixelWidth, (s.y - Screen.height * rect.y) / pixelHeight, s.z);
-		}
-		public Ray ScreenPointToRay(Vector3 position)
-		{
-			var near = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-			var origin = orthographic ? near - transform.forward * nearClipPlane : transform.position;
-			return new Ray(orthographic ? near : origin, orthographic ? transform.forward : near - origin);
-		}
-	}
-
-	public class Shader : Object
-	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
 	}
 
 	public class Material : Object
 	{
 		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-		public Shader shader;
 		public Texture mainTexture;
 		public int renderQueue = 2000;
 		public Material() { }
-		public Material(Shader shader) { this.shader = shader; name = shader == null ? "" : shader.name; }
-		public Material(Material source) { name = source.name; shader = source.shader; mainTexture = source.mainTexture; renderQueue = source.renderQueue; colors = new Dictionary<string, Color>(source.colors); floats = new Dictionary<string, float>(source.floats); }
+		public Material(Material source) { name = source.name; mainTexture = source.mainTexture; renderQueue = source.renderQueue; colors = new Dictionary<string, Color>(source.colors); floats = new Dictionary<string, float>(source.floats); }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public void SetColor(string propertyName, Color c) { colors[propertyName] = c; }
 		public Color GetColor(string propertyName) { return colors.TryGetValue(propertyName, out var c) ? c : Color.white; }
 		public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
 		public float GetFloat(string propertyName) { return floats.TryGetValue(propertyName, out var f) ? f : 0f; }
-		public bool HasProperty(string propertyName) { return true; }
 	}
 
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public int sortingOrder;
-		public string sortingLayerName = "Default";
 		Material[] mMaterials = new Material[0];
 		[NonSerialized] bool instanced;
 
-		public Material sharedMaterial { get { return mMaterials.Length > 0 ? mMaterials[0] : null; } set { sharedMaterials = new[] { value }; } }
-		public Material[] sharedMaterials { get { return (Material[])mMaterials.Clone(); } set { mMaterials = (Material[])value.Clone(); instanced = false; } }
 		/// <summary>Like Unity: the first access gives this renderer its own copies of the materials.</summary>
 		public Material[] materials
 		{
@@ -113,7 +88,6 @@ namespace UnityEngine
 		}
 		public Material material { get { return materials[0]; } set { materials = new[] { value }; } }
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 	public class MeshRenderer : Renderer { }
 
@@ -121,44 +95,28 @@ namespace UnityEngine
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX, flipY;
 	}
 
 	public class LineRenderer : Renderer
 	{
 		public float startWidth = 1f, endWidth = 1f;
-		public Color startColor = Color.white, endColor = Color.white;
-		public bool useWorldSpace = true;
-		readonly List<Vector3> positions = new List<Vector3>();
 		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
-		public void SetVertexCount(int count) { positionCount = count; }
-		public int positionCount
-		{
-			get { return positions.Count; }
-			set { while (positions.Count < value) positions.Add(Vector3.zero); if (positions.Count > value) positions.RemoveRange(value, positions.Count - value); }
-		}
-		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-		public Vector3 GetPosition(int index) { return positions[index]; }
 	}
 
 	public class TrailRenderer : Renderer
 	{
-		public float time = 5f, startWidth = 1f, endWidth = 1f;
-		public void Clear() { }
+		public float time = 5f;
 	}
 
 	public class ParticleSystem : Component
 	{
 		public Color startColor = Color.white;
-		public float gravityModifier, startSize = 1f, startSpeed = 5f, startLifetime = 5f, emissionRate = 10f, duration = 5f, playbackSpeed = 1f;
-		public bool loop = true, playOnAwake = true;
+		public float gravityModifier, startSize = 1f, startSpeed = 5f, startLifetime = 5f, emissionRate = 10f, duration = 5f;
+		public bool loop = true;
 		[NonSerialized] bool playing, paused;
 		[NonSerialized] float playStart;
 		/// <summary>Playing from Play until Stop/Clear, or until duration + lifetime has passed when not looping.</summary>
 		public bool isPlaying { get { return playing && !paused && (loop || Time.time - playStart < duration + startLifetime); } }
-		public bool isPaused { get { return paused; } }
-		public bool isStopped { get { return !playing; } }
 		public float time { get { return playing ? Time.time - playStart : 0f; } set { playStart = Time.time - value; } }
 		public void Play() { Play(true); }
 		public void Play(bool withChildren)
@@ -180,8 +138,6 @@ namespace UnityEngine
 	}
 
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum TextAlignment { Left, Center, Right }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 	public struct CharacterInfo { public float width; }
 	public class Font : Object
 	{
@@ -197,7 +153,6 @@ namespace UnityEngine
 		public int fontSize;
 		public float characterSize = 1f;
 		public TextAnchor anchor = TextAnchor.UpperLeft;
-		public TextAlignment alignment;
 	}
 
 	public class Texture : Object
@@ -213,7 +168,10 @@ namespace UnityEngine
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
 		public void ReadPixels(Rect source, int destX, int destY) { }
 		public void Apply() { }
+		/// <summary>Nothing is rendered, so a shot holds no picture: the encoders give no bytes and LoadImage reads none.</summary>
 		public byte[] EncodeToPNG() { return new byte[0]; }
+		public byte[] EncodeToJPG() { return new byte[0]; }
+		public bool LoadImage(byte[] data) { return false; }
 	}
 
 	public class Sprite : Object
@@ -224,16 +182,10 @@ namespace UnityEngine
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, name = texture == null ? "" : texture.name }; }
 	}
 
-	public class TextAsset : Object
-	{
-		public string text = "";
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
-	}
-
 	public class Light : Behaviour
 	{
 		public Color color = Color.white;
-		public float intensity = 1f, range = 10f;
+		public float intensity = 1f;
 	}
 
 	public static class RenderSettings { public static Color ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f); }
@@ -241,20 +193,15 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		public float speed = 1f;
-		[NonSerialized] public string currentState;
-		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-		public void Play(string stateName) { currentState = stateName; }
-		public void Play(string stateName, int layer) { currentState = stateName; }
+		public void Play(string stateName) { }
 		public void SetTrigger(string name) { }
-		public void SetFloat(string name, float value) { floats[name] = value; }
-		public float GetFloat(string name) { return floats.TryGetValue(name, out var v) ? v : 0f; }
+		public void SetFloat(string name, float value) { }
 	}
 
 	public static class Gizmos
 	{
 		public static Color color = Color.white;
 		public static void DrawWireSphere(Vector3 center, float radius) { }
-		public static void DrawLine(Vector3 from, Vector3 to) { }
 	}
 
 	public static class GUI
