@@ -21,8 +21,7 @@ namespace UnityEngine
 		public virtual string name { get { return mName; } set { mName = value; } }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-		internal virtual bool IsAlive { get { return !destroyed; } }
-		static bool IsNull(Object o) { return (object)o == null || !o.IsAlive; }
+		static bool IsNull(Object o) { return (object)o == null || o.destroyed; }
 		public static bool operator ==(Object a, Object b)
 		{
 			bool an = IsNull(a), bn = IsNull(b);
@@ -48,13 +47,10 @@ namespace UnityEngine
 		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) EngineLoop.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target) { }
 
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, null, false, position, rotation); }
-		public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, false, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Cloner.Clone(original, parent, false, position, rotation); }
+		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
 
 		public static Object FindObjectOfType(Type type)
 		{
@@ -63,16 +59,14 @@ namespace UnityEngine
 					if (type.IsInstanceOfType(c) && !c.destroyed) return c;
 			return null;
 		}
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object[] FindObjectsOfType(Type type)
+		public static T[] FindObjectsOfType<T>() where T : Object
 		{
-			var r = new List<Object>();
+			var r = new List<T>();
 			foreach (var go in EngineLoop.SceneObjects())
 				foreach (var c in go.comps)
-					if (type.IsInstanceOfType(c) && !c.destroyed) r.Add(c);
+					if (c is T t && !c.destroyed) r.Add(t);
 			return r.ToArray();
 		}
-		public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
 	}
 
 	public sealed class GameObject : Object
@@ -100,7 +94,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return activeFlag; } }
 		public bool activeInHierarchy { get { return !destroyed && activeFlag && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		internal bool IsAsset { get { return transform.root.gameObject.asset; } }
 		internal bool Live { get { return activeInHierarchy && !IsAsset; } }
 
@@ -168,7 +161,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName) { Messages.Send(this, methodName, Messages.NoArg, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { Messages.Send(this, methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { Messages.Send(this, methodName, value, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { Messages.Send(this, methodName, Messages.NoArg, options); }
 
 		public static GameObject Find(string name)
 		{
@@ -217,7 +209,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
 	}
 
 	public class Behaviour : Component
@@ -246,7 +237,7 @@ namespace UnityEngine
 		public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, c => c.root == routine); }
 		public void StopAllCoroutines() { Coroutines.Stop(this, c => true); }
 
-		public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f); }
+		public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time); }
 		public void CancelInvoke() { EngineLoop.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { EngineLoop.CancelInvoke(this, methodName); }
 	}
@@ -326,8 +317,7 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return mParent == null ? mScale : Vector3.Scale(mParent.lossyScale, mScale); } }
 
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 p)
@@ -343,9 +333,8 @@ namespace UnityEngine
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
-		public void Translate(Vector3 v) { Translate(v, Space.Self); }
-		public void Translate(Vector3 v, Space relativeTo) { position += relativeTo == Space.World ? v : TransformDirection(v); }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
+		public void Translate(Vector3 v) { position += TransformDirection(v); }
+		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 
 		public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
 		public void Rotate(Vector3 euler, Space relativeTo)
@@ -355,19 +344,12 @@ namespace UnityEngine
 			else rotation = q * rotation;
 		}
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-		public void Rotate(Vector3 axis, float angle, Space relativeTo)
-		{
-			if (relativeTo == Space.Self) localRotation = mRot * Quaternion.AngleAxis(angle, axis);
-			else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-		}
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
 			var q = Quaternion.AngleAxis(angle, axis);
 			position = point + q * (position - point);
 			rotation = q * rotation;
 		}
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{

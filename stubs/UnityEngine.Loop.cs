@@ -26,7 +26,8 @@ namespace UnityEngine
 		/// <summary>Also write log lines to the console.</summary>
 		public static bool EchoLog;
 
-		/// <summary>One frame.</summary>
+		/// <summary>One frame: pending Starts, FixedUpdate, Update, due Invokes, coroutines, LateUpdate,
+		/// end-of-frame coroutines, then due destroys.</summary>
 		public static void Step()
 		{
 			Time.Advance();
@@ -204,11 +205,11 @@ namespace UnityEngine
 			c.destroyed = true;
 		}
 
-		// ---- Invoke / InvokeRepeating ----
-		sealed class Invocation { public MonoBehaviour mb; public string name; public double due; public float rate; public bool gone; }
-		internal static void AddInvoke(MonoBehaviour mb, string name, float time, float rate)
+		// ---- Invoke ----
+		sealed class Invocation { public MonoBehaviour mb; public string name; public double due; public bool gone; }
+		internal static void AddInvoke(MonoBehaviour mb, string name, float time)
 		{
-			invokes.Add(new Invocation { mb = mb, name = name, due = Time.timeD + time, rate = rate });
+			invokes.Add(new Invocation { mb = mb, name = name, due = Time.timeD + time });
 		}
 		internal static void CancelInvoke(MonoBehaviour mb, string name)
 		{
@@ -222,7 +223,7 @@ namespace UnityEngine
 				if (i.gone) continue;
 				if (i.mb.destroyed) { i.gone = true; continue; }
 				if (Time.timeD + Eps < i.due) continue;
-				if (i.rate > 0f) i.due += i.rate; else i.gone = true;
+				i.gone = true;
 				if (Messages.Find(i.mb.GetType(), i.name, 0, true) == null) Debug.LogError("Trying to Invoke method: " + i.mb.GetType().Name + "." + i.name + " couldn't be called.");
 				else Call(i.mb, i.name);
 			}
@@ -358,7 +359,7 @@ namespace UnityEngine
 	/// <summary>Instantiate: copies a GameObject tree with its components' serialized fields, as Unity does.</summary>
 	static class Cloner
 	{
-		internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
+		internal static Object Clone(Object original, Vector3? pos, Quaternion? rot)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -371,8 +372,7 @@ namespace UnityEngine
 			copy.name = srcGo.name + "(Clone)";
 			var t = copy.transform;
 			var st = srcGo.transform;
-			if (parent != null) t.SetParent(parent, false);
-			else if (st.parent != null) { t.position = st.position; t.rotation = st.rotation; }
+			if (st.parent != null) { t.position = st.position; t.rotation = st.rotation; }
 			if (pos.HasValue) { t.position = pos.Value; t.rotation = rot.Value; }
 			if (copy.Live) EngineLoop.ActivityChanged(copy, false);
 			return (Object)map[original];
@@ -441,7 +441,7 @@ namespace UnityEngine
 			}
 			if (type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type) && !(v is IDictionary) && !(v is ICollection))
 			{
-				var n = RuntimeHelpers.GetUninitializedObject(type);
+				var n = type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : RuntimeHelpers.GetUninitializedObject(type);
 				CopyFields(v, n, type, map, depth + 1);
 				result = n; return true;
 			}
