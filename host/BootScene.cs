@@ -1,0 +1,116 @@
+// The start's part of the host: builds what the game's first scene holds (the managers that live for the whole run)
+// and sets the fields that the inspector would set. The tests build the same boot scene through it.
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class BootScene
+{
+	public static GameObject Root;
+
+	/// <summary>Builds the boot scene inactive, wires it, then wakes it as the engine does when a scene opens.</summary>
+	public static SceneManager Build()
+	{
+		Root = new GameObject("GameRoot");
+		Root.SetActive(false);
+
+		EngineLoop.PutResource("OtherManagerAnchor", new GameObject("OtherManagerAnchor"));
+
+		var loading = Child(Root, "LoadingManager").AddComponent<LoadingManager>();
+		loading.mFadeSprite = Sprite(Child(loading.gameObject, "Fade"));
+		loading.mFadeSprite.gameObject.SetActive(false);
+		loading.mLoadingObject = Child(loading.gameObject, "Loading");
+		loading.mLoadingObject.SetActive(false);
+
+		var scene = Child(Root, "SceneManager").AddComponent<SceneManager>();
+		scene.mLoadingManager = loading;
+		Set(scene, "mOtherManagerAnchorPref", Resources.Load("OtherManagerAnchor"));
+
+		BuildAdManager();
+		BuildAudioManager();
+		BuildDialogManager();
+
+		Root.SetActive(true);
+		return scene;
+	}
+
+	static void BuildAdManager()
+	{
+		var go = Child(Root, "AdManager");
+		Child(go, "Fello").AddComponent<FelloAd>();
+		var ad = go.AddComponent<AdManager>();
+		ad.nativeAd = NativeAdPanel(go, "NativeAd");
+		ad.nativeResultAd = NativeAdPanel(go, "NativeResultAd");
+		ad.appQuitDialog = Child(go, "AppQuitDialog").AddComponent<AppQuitDialog>();
+		ad.appQuitDialog.mDialogObject = Child(ad.appQuitDialog.gameObject, "Dialog");
+		ad.appQuitDialog.mDialogObject.SetActive(false);
+		ad.appQuitDialog.mHouseAdImage = Child(ad.appQuitDialog.mDialogObject, "HouseAd").AddComponent<RawImage>();
+		for (int i = 0; i < ad.mNativeHouseAd.Length; ++i)
+		{
+			ad.mNativeHouseAd[i] = new Texture2D(2, 2);
+			ad.mNativeHouseAdEn[i] = new Texture2D(2, 2);
+		}
+		ad.mDialogObj = Child(go, "NoVideoDialog");
+		ad.mDialogObj.SetActive(false);
+		ad.mDialogBack = Child(go, "NoVideoDialogBack");
+		ad.mDialogBack.SetActive(false);
+	}
+
+	static NativeAd NativeAdPanel(GameObject parent, string name)
+	{
+		var ad = Child(parent, name).AddComponent<NativeAd>();
+		ad.mAdObject = Child(ad.gameObject, "Panel");
+		ad.mTitle = Child(ad.mAdObject, "Title").AddComponent<Text>();
+		ad.mDescription = Child(ad.mAdObject, "Description").AddComponent<Text>();
+		ad.mImage = Child(ad.mAdObject, "Image").AddComponent<RawImage>();
+		return ad;
+	}
+
+	static void BuildAudioManager()
+	{
+		var audio = Child(Root, "AudioManager").AddComponent<AudioManager>();
+		Set(audio, "mBgmResourcesName", Enum.GetNames(typeof(AudioManager.BGM_INDEX))[..(int)AudioManager.BGM_INDEX.MAX_NUM]);
+		Set(audio, "mSeResourcesName", Enum.GetNames(typeof(AudioManager.SE_INDEX))[..(int)AudioManager.SE_INDEX.MAX_NUM]);
+	}
+
+	static void BuildDialogManager()
+	{
+		var dialog = Child(Root, "Tk2dDialogManager").AddComponent<Tk2dDialogManager>();
+		dialog.mDialogObject = Child(dialog.gameObject, "Dialog");
+		dialog.mText = Child(dialog.mDialogObject, "Text").AddComponent<TextMesh>();
+		dialog.mButtonAnchor = Child(dialog.mDialogObject, "Buttons").transform;
+		dialog.mDialogObject.SetActive(false);
+
+		var button = new GameObject("DialogButton");
+		EngineLoop.PutResource("Dialog/DialogButton", button);
+		var dialogButton = button.AddComponent<Tk2dDialogButton>();
+		dialogButton.mText = Child(button, "Text").AddComponent<TextMesh>();
+		dialogButton.mTexture = Sprite(button);
+		dialog.mButtonPref = button;
+	}
+
+	static tk2dSpriteController Sprite(GameObject go)
+	{
+		go.AddComponent<tk2dSprite>();
+		return go.AddComponent<tk2dSpriteController>();
+	}
+
+	public static GameObject Child(GameObject parent, string name)
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	/// <summary>Sets a serialized private field, as the inspector does.</summary>
+	public static void Set(object target, string field, object value)
+	{
+		for (Type t = target.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (f != null) { f.SetValue(target, value); return; }
+		}
+		throw new MissingFieldException(target.GetType().Name, field);
+	}
+}
