@@ -3,7 +3,6 @@ using System.Collections;
 using UnityEngine.UI;//これで　text型とか使えるようになる。
 using System;
 using System.Text.RegularExpressions;//string型に使えるreplace=置き換え機能とか詰まってる。
-using Tapjoy;
 using System.Collections.Generic;
 
 /// <summary>
