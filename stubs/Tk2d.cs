@@ -47,8 +47,6 @@ public class tk2dBaseSprite : MonoBehaviour
 		return collection == null ? 0 : collection.GetSpriteIdByName(name);
 	}
 
-	public void SetSprite(int newSpriteId) { _spriteId = newSpriteId; }
-
 	public bool SetSprite(string spriteName)
 	{
 		int id = collection == null ? -1 : collection.GetSpriteIdByName(spriteName, -1);

@@ -114,18 +114,12 @@ public class iTween : MonoBehaviour
 		return args.Contains(key) ? Convert.ToSingle(args[key]) : fallback;
 	}
 
-	// The values a To/From call names: a whole vector ("position", "scale", "rotation") and/or x, y, z.
+	// The values a To/From call names: x, y, z, or a whole "position" for a move.
 	Vector3 Given(Vector3 v)
 	{
-		string whole = kind == Kind.Move ? "position" : kind == Kind.Scale ? "scale" : "rotation";
-		if (args[whole] is Vector3)
+		if (kind == Kind.Move && args["position"] is Vector3)
 		{
-			v = (Vector3)args[whole];
-		}
-		else if (args[whole] is Transform)
-		{
-			Transform t = (Transform)args[whole];
-			v = kind == Kind.Move ? (isLocal ? t.localPosition : t.position) : kind == Kind.Scale ? t.localScale : (isLocal ? t.localEulerAngles : t.eulerAngles);
+			v = (Vector3)args["position"];
 		}
 		return new Vector3(Float("x", v.x), Float("y", v.y), Float("z", v.z));
 	}
