@@ -134,19 +134,15 @@ public class TouchManager : SingletonCustom<TouchManager>
 	}
 
 	/// <summary>
-	/// True while the touch is on the object's collider, seen through the UI camera.
+	/// True while the touch is on the object's collider, the first one seen through the UI camera.
 	/// </summary>
 	public bool CheckHitObject( GameObject _obj, int _fingerNo = 0 )
 	{
 		if( !TouchFlg( _fingerNo ) ){
 			return false;
 		}
-		Ray ray = SingletonCustom<GlobalCameraManager>.Instance.GetMainCamera().camera.ScreenPointToRay( GetTouchScreenPos( TOUCH_TYPE.MAX, _fingerNo ) );
-		foreach( RaycastHit hit in Physics.RaycastAll( ray ) ){
-			if( hit.collider.gameObject == _obj ){
-				return true;
-			}
-		}
-		return false;
+		Camera camera = SingletonCustom<GlobalCameraManager>.Instance.GetMainCamera().camera;
+		RaycastHit hit;
+		return Physics.Raycast( camera.ScreenToWorldPoint( GetTouchScreenPos( TOUCH_TYPE.MAX, _fingerNo ) ), camera.transform.forward, out hit, Mathf.Infinity ) && hit.collider.gameObject == _obj;
 	}
 }
