@@ -15,6 +15,10 @@ public static class TransformExtension
 	{
 		Vector3 v = _trans.position;	v.y = _y;	_trans.position = v;
 	}
+	public static void AddPositionX( this Transform _trans, float _x )
+	{
+		SetPositionX( _trans, _trans.position.x + _x );
+	}
 	public static void SetLocalPosition( this Transform _trans, float _x, float _y, float _z )
 	{
 		_trans.localPosition = new Vector3( _x, _y, _z );
