@@ -56,7 +56,7 @@ public class OnlineSetProfileList : UIBehaviour, IInfiniteScrollSetup
 
 	//2014/08/21 タグタイプの変更
 	public void SetListType( OnlineProfileList.LIST_TYPE type, OnlineProfileUser onlineProfileUser ) {
-		if( type == OnlineProfileList.LIST_TYPE.PLACE ) {
+		if( type == OnlineProfileList.LIST_TYPE.ADDRESS ) {
 			profName = OnlineUserData.AddressList;
 			profNameSort = OnlineUserData.AddressList;
 			selectIndex = onlineProfileUser.address;
