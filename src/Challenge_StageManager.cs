@@ -61,10 +61,10 @@ public class Challenge_StageManager : SingletonCustom<Challenge_StageManager> {
 		mSelectNo = Challenge_Data.GetSelectChallengeNo();
 
 		switch(challengeType){
-		case Challenge_Data.ChallengeType.Single:
+		case Challenge_Data.ChallengeType.SINGLE:
 			CreateSingleStage();
 			break;
-		case Challenge_Data.ChallengeType.Party:
+		case Challenge_Data.ChallengeType.PARTY_MODE_BATTLE: case Challenge_Data.ChallengeType.PARTY_MODE_COOP:
 			CreatePartyStage();
 			break;
 		}
@@ -172,7 +172,7 @@ public class Challenge_StageManager : SingletonCustom<Challenge_StageManager> {
 	/// past the list falls back to the first eraser type.
 	/// </summary>
 	public int GetPlayerUserNo(int _no = -1){
-		if(challengeType == Challenge_Data.ChallengeType.Single) 
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE) 
 			return Challenge_Data.mChallengeData[Challenge_Data.GetSelectChallengeNo()].mUseEraserNo;
 
 		if(_no == -1 || _no >= mPartyModeStage.eraserType.Length)
@@ -182,14 +182,14 @@ public class Challenge_StageManager : SingletonCustom<Challenge_StageManager> {
 	}
 
 	public Transform GetStageTransform(){
-		if(challengeType == Challenge_Data.ChallengeType.Single)
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE)
 			return mStage.transform;
 		
 		return mPartyModeStage.transform;
 	}
 
 	public void AddObject(Challenge_Object[] _objList){
-		if(challengeType == Challenge_Data.ChallengeType.Single)
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE)
 			mStage.AddObject(_objList);
 		else
 			mPartyModeStage.AddObject(_objList);
@@ -197,7 +197,7 @@ public class Challenge_StageManager : SingletonCustom<Challenge_StageManager> {
 
 	//オブジェクトが停止しているか
 	public bool IsAllStop(){
-		if(challengeType == Challenge_Data.ChallengeType.Single)
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE)
 			return mStage.IsAllStop();
 
 		return mPartyModeStage.IsAllObjStopOrDrop();
@@ -205,14 +205,14 @@ public class Challenge_StageManager : SingletonCustom<Challenge_StageManager> {
 
 	//プレイヤーのリセット処理
 	public bool IsPlayerResetPos(){
-		if(challengeType == Challenge_Data.ChallengeType.Single)
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE)
 			return mStage.IsPlayerResetPos();
 
 		return mPartyModeStage.isResetPosWhenReShot;
 	}
 
 	public bool IsResetPosBeforeDrop(){
-		if(challengeType == Challenge_Data.ChallengeType.Single)
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE)
 			return false;
 
 		return mPartyModeStage.isResetPosBeforeDrop;
@@ -220,14 +220,14 @@ public class Challenge_StageManager : SingletonCustom<Challenge_StageManager> {
 
 	//プレイヤーの落ちた時のリセット処理
 	public bool IsPlayerResetPosWhenDrop(){
-		if(challengeType == Challenge_Data.ChallengeType.Single)
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE)
 			return mStage.IsPlayerResetPosWhenDrop();
 
 		return mPartyModeStage.isEraserResetPos;
 	}
 
 	public bool IsPlayerResetPosWhenStop(){
-		if(challengeType == Challenge_Data.ChallengeType.Single)
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE)
 			return false;
 
 		return mPartyModeStage.isResetPosWhenStop;
@@ -235,7 +235,7 @@ public class Challenge_StageManager : SingletonCustom<Challenge_StageManager> {
 	
 	//プレイヤーを留めておくか
 	public bool IsPlayerStayFlg(){
-		if(challengeType == Challenge_Data.ChallengeType.Single)
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE)
 			return mStage.IsPlayerStay();
 
 		return mPartyModeStage.isPlayerStay;
@@ -243,14 +243,14 @@ public class Challenge_StageManager : SingletonCustom<Challenge_StageManager> {
 
 	//プレイヤー配置する時にブロックのようにするか
 	public bool IsPlayerStayAddRigidbody(){
-		if(challengeType == Challenge_Data.ChallengeType.Single)
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE)
 			return mStage.IsPlayerStayAddRigidbody();
 
 		return mPartyModeStage.isPlayerStayAddRigi;
 	}
 
 	public bool IsActiveConvexWhenStop(){
-		if(challengeType == Challenge_Data.ChallengeType.Single)
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE)
 			return false;
 		
 		return mPartyModeStage.isActiveConvexWhenStop;
@@ -258,20 +258,20 @@ public class Challenge_StageManager : SingletonCustom<Challenge_StageManager> {
 
 	public bool IsDefenseChallengeFinish(){
 		// Party stages always report the defense goal as met.
-		if(challengeType == Challenge_Data.ChallengeType.Party) return true;
+		if(challengeType != Challenge_Data.ChallengeType.SINGLE) return true;
 		return mStage.IsDefenseChallengeFinish();
 	}
 
 	//敵が停止しているか
 	public bool IsEnemyStop(){
-		if(challengeType == Challenge_Data.ChallengeType.Single)
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE)
 			return (!mStage.IsEnemy() || mEnemyStopFlg);
 
 		return (!mPartyModeStage.isEnemy || mEnemyStopFlg);
 	}
 
 	public bool IsEnemy(){
-		if(challengeType == Challenge_Data.ChallengeType.Single)
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE)
 			return mStage.IsEnemy();
 
 		return mPartyModeStage.isEnemy;
@@ -279,13 +279,13 @@ public class Challenge_StageManager : SingletonCustom<Challenge_StageManager> {
 
 	//すでに止まっていたらあたってもストップしないか
 	public bool IsNotAgainStopCheck(){
-		if(challengeType == Challenge_Data.ChallengeType.Party) return false;
+		if(challengeType != Challenge_Data.ChallengeType.SINGLE) return false;
 		return mStage.IsNotAgainStopCheck();
 	}
 
 	//プレイヤーが落ちたらだめか
 	public bool IsPlayerDropNG(){
-		if(challengeType == Challenge_Data.ChallengeType.Single)
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE)
 			return mStage.IsPlayerDropNG();
 
 		return mPartyModeStage.isPlayerDropNG;
@@ -293,21 +293,21 @@ public class Challenge_StageManager : SingletonCustom<Challenge_StageManager> {
 
 	//ストックが亡くなった時にしにか
 	public bool IsNotFailedWithStockEmpty(){
-		if(challengeType == Challenge_Data.ChallengeType.Party) return false;
+		if(challengeType != Challenge_Data.ChallengeType.SINGLE) return false;
 		return mStage.IsNotFailedWithStockEmpty();
 	}
 
 	
 	//プレイヤーが触れたら
 	public bool IsPlayerContacnNG(){
-		if(challengeType == Challenge_Data.ChallengeType.Single)
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE)
 			return false;
 
 		return mPartyModeStage.isPlayerContactNG;
 	}
 
 	public float GetStopTimeLimit(){
-		if(challengeType == Challenge_Data.ChallengeType.Single)
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE)
 			return mStage.GetStopTimeLimit();
 
 		return mPartyModeStage.stopTimeLimit;
@@ -316,7 +316,7 @@ public class Challenge_StageManager : SingletonCustom<Challenge_StageManager> {
 	//インターバルがあるか
 	public bool IsNotShotInterval()
 	{
-		if(challengeType == Challenge_Data.ChallengeType.Single)
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE)
 			return mStage.IsNotShotInterval();
 		
 		return mPartyModeStage.isNotShotInterval;
@@ -325,7 +325,7 @@ public class Challenge_StageManager : SingletonCustom<Challenge_StageManager> {
 
 	//ステージ開始時に指示が出てからの時間
 	public float GetStartDelayTime(){
-		if(challengeType == Challenge_Data.ChallengeType.Single)
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE)
 			return mStage.GetStartDelayTime();
 
 		return 0.0f;
@@ -333,55 +333,55 @@ public class Challenge_StageManager : SingletonCustom<Challenge_StageManager> {
 
 	//再進入時に削る向きを変えるか
 	public bool IsRestartDirection(){
-		if(challengeType == Challenge_Data.ChallengeType.Party) return false;
+		if(challengeType != Challenge_Data.ChallengeType.SINGLE) return false;
 		return mStage.IsRestartDirection();
 	}
 
 	//プレイヤーの重さの倍率
 	public float GetPlayerStopSpeedMag(){
-		if(challengeType == Challenge_Data.ChallengeType.Single)
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE)
 			return mStage.GetPlayerStopSpeedMag();
 		
 		return 1.0f;
 	}
 
 	public bool IsFreezePX(){
-		if(challengeType == Challenge_Data.ChallengeType.Single)
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE)
 			return mStage.IsFreezePX();
 		
 		return mPartyModeStage.IsFreezePX();
 	}
 
 	public bool IsFreezePY(){
-		if(challengeType == Challenge_Data.ChallengeType.Single)
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE)
 			return mStage.IsFreezePY();
 		
 		return mPartyModeStage.IsFreezePY();
 	}
 
 	public bool IsFreezePZ(){
-		if(challengeType == Challenge_Data.ChallengeType.Single)
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE)
 			return mStage.IsFreezePZ();
 		
 		return mPartyModeStage.IsFreezePZ();
 	}
 
 	public bool IsFreezeRX(){
-		if(challengeType == Challenge_Data.ChallengeType.Single)
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE)
 			return mStage.IsFreezeRX();
 		
 		return mPartyModeStage.IsFreezeRX();
 	}
 
 	public bool IsFreezeRY(){
-		if(challengeType == Challenge_Data.ChallengeType.Single)
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE)
 			return mStage.IsFreezeRY();
 		
 		return mPartyModeStage.IsFreezeRY();
 	}
 
 	public bool IsFreezeRZ(){
-		if(challengeType == Challenge_Data.ChallengeType.Single)
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE)
 			return mStage.IsFreezeRZ();
 		
 		return mPartyModeStage.IsFreezeRZ();
@@ -390,7 +390,7 @@ public class Challenge_StageManager : SingletonCustom<Challenge_StageManager> {
 
 	//説明文取得
 	public string GetExplanation(){
-		if(challengeType == Challenge_Data.ChallengeType.Single)
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE)
 			return Challenge_Data.mChallengeData[Challenge_Data.GetSelectChallengeNo()].mExplanationJPN;
 
 		return mPartyModeStage.clearConditions;
@@ -398,7 +398,7 @@ public class Challenge_StageManager : SingletonCustom<Challenge_StageManager> {
 
 	//カメラの高さ取得
 	public float GetCameraPosY(){
-		if(challengeType == Challenge_Data.ChallengeType.Single)
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE)
 			return Challenge_Data.mChallengeData[Challenge_Data.GetSelectChallengeNo()].mCameraPos;
 
 		return Challenge_Data.CAMERA_Y_POS_TABLE[(int)mPartyModeStage.cameraPosYType];
@@ -406,7 +406,7 @@ public class Challenge_StageManager : SingletonCustom<Challenge_StageManager> {
 
 	//ストック数
 	public int GetStockNum(){
-		if(challengeType == Challenge_Data.ChallengeType.Single)
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE)
 			return Challenge_Data.mChallengeData[Challenge_Data.GetSelectChallengeNo()].mStockNum;
 		
 		return mPartyModeStage.stockNum;
@@ -424,7 +424,7 @@ public class Challenge_StageManager : SingletonCustom<Challenge_StageManager> {
 
 	//ターゲットのオブジェクトのクラスを取得する
 	public Challenge_Object GetObj(GameObject _obj){
-		if(challengeType == Challenge_Data.ChallengeType.Single){
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE){
 			// Searches the stage objects for the one on this GameObject; if none matches, the
 			// first object is returned instead of null, so the list must not be empty.
 			for(int i = 0; i < mStage.GetObjectList().Length; i++){
@@ -492,7 +492,7 @@ public class Challenge_StageManager : SingletonCustom<Challenge_StageManager> {
 	}
 
 	public bool CheckClearType(Challenge_Data.ClearType _type){
-		if(challengeType == Challenge_Data.ChallengeType.Single) return false;
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE) return false;
 
 		return mPartyModeStage.CheckClearType(_type);
 	}
@@ -503,7 +503,7 @@ public class Challenge_StageManager : SingletonCustom<Challenge_StageManager> {
 	/// order.
 	/// </summary>
 	public GameObject GetPlayerAnchor(int _no){
-		if(challengeType == Challenge_Data.ChallengeType.Single)
+		if(challengeType == Challenge_Data.ChallengeType.SINGLE)
 			return mStage.mPlayerAnchor[_no];
 
 		if(mPartyModeStage.isRandomPlayerAnchor){
