@@ -9,6 +9,8 @@ using UnityEngine;
 /// </summary>
 public class MainObjectBase : MonoBehaviour
 {
+    // Create types placed at most once a round (indexes into MainStageManager.mCreateObjPrefName).
+    public enum ENDLESS_OBJECT_TYPE { PENCASE = 9, NOTE = 10, DESKPAD = 13 }
     protected ParticleSystem mApperEffectPref;
 
     protected	ParticleSystem		mApperEffect;

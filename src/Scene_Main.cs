@@ -278,7 +278,7 @@ public class Scene_Main : StateBaseClass
             mMain3DObjectManger.CreateObjectEndlessStage(true, 0, 2);
             SingletonCustom<MainScreenManager>.Instance.SetNowAreaNum(GetEndlessStageNum() + 1);
         }else {
-            mMain3DObjectManger.CreateObjectEndlessStage(false, 5, Scene_PuckSelect.GetPlayerNum());
+            mMain3DObjectManger.CreateObjectEndlessStage(false, Scene_PuckSelect.GetObjectNum(), Scene_PuckSelect.GetPlayerNum());
         }
         SingletonCustom<MainEraserManager>.Instance.Set3DCamera(mMainStageManager.GetStageCamera());
         SingletonCustom<MainEraserManager>.Instance.STATE_ERASER_APPER();
