@@ -105,7 +105,7 @@ namespace UnityEngine
 			if (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(GameObject)) made = Prefab(name);
 			else if (typeof(Component).IsAssignableFrom(systemTypeInstance)) made = Prefab(name).AddComponent(systemTypeInstance);
 			else { made = (Object)Activator.CreateInstance(systemTypeInstance, true); made.name = name; }
-			Debug.Log("Resources.Load: no asset at \"" + path + "\" here; a blank " + systemTypeInstance.Name + " placeholder stands in");
+			Debug.Log("Resources.Load: no asset at \"" + path + "\" here; a blank " + made.GetType().Name + " placeholder stands in");
 			placeholders[(path, systemTypeInstance)] = made;
 			return made;
 		}
