@@ -3,23 +3,18 @@ using System;
 
 namespace UnityEngine
 {
-	public class AudioClip : Object
-	{
-		public float length;
-	}
+	public class AudioClip : Object { }
 
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
 		public float volume = 1f, pitch = 1f, time;
-		public bool loop, mute;
+		public bool loop;
 		[NonSerialized] bool playing;
 		/// <summary>True from Play until Stop (no clip ever ends by itself here).</summary>
 		public bool isPlaying { get { return playing; } }
 		public void Play() { playing = true; }
 		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
 		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 }

@@ -426,6 +426,7 @@ namespace UnityEngine
 			if (v is Object o) { if (map.TryGetValue(o, out var m)) result = m; return true; }
 			if (depth > 7) return false;
 			var type = v.GetType();
+			if (v is Events.UnityEventBase) { result = Activator.CreateInstance(type, true); return true; }   // listeners added at run time stay behind
 			if (v is Array a && a.Rank == 1)
 			{
 				var na = Array.CreateInstance(type.GetElementType(), a.Length);

@@ -17,39 +17,35 @@ namespace UnityEngine
 	{
 		public Vector3 velocity, angularVelocity, centerOfMass;
 		public bool isKinematic, useGravity = true;
-		public float mass = 1f, drag, angularDrag = 0.05f;
+		public float mass = 1f, angularDrag = 0.05f;
 		public RigidbodyConstraints constraints;
-		[NonSerialized] bool sleeping;
 
 		/// <summary>The velocity change: an impulse at once, a force over one physics step.</summary>
 		static Vector3 Change(Vector3 f, ForceMode mode, float mass) { return mode == ForceMode.Impulse ? f / mass : f / mass * Time.fixedDeltaTime; }
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-		public void AddForce(Vector3 force, ForceMode mode) { if (!isKinematic) { velocity += Change(force, mode, mass); sleeping = false; } }
+		public void AddForce(Vector3 force, ForceMode mode) { if (!isKinematic) velocity += Change(force, mode, mass); }
 		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
 		public void AddForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
 		public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
 		public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z), ForceMode.Force); }
 		public void AddTorque(float x, float y, float z, ForceMode mode) { AddTorque(new Vector3(x, y, z), mode); }
-		public void AddTorque(Vector3 torque, ForceMode mode) { if (!isKinematic) { angularVelocity += Change(torque, mode, mass); sleeping = false; } }
+		public void AddTorque(Vector3 torque, ForceMode mode) { if (!isKinematic) angularVelocity += Change(torque, mode, mass); }
 		public void MovePosition(Vector3 position) { transform.position = position; }
-		public void Sleep() { sleeping = true; velocity = angularVelocity = Vector3.zero; }
-		public void WakeUp() { sleeping = false; }
-		/// <summary>Asleep after Sleep(), or while it has no motion.</summary>
-		public bool IsSleeping() { return sleeping || velocity == Vector3.zero && angularVelocity == Vector3.zero; }
+		public void WakeUp() { }
+		/// <summary>Asleep while it has no motion.</summary>
+		public bool IsSleeping() { return velocity == Vector3.zero && angularVelocity == Vector3.zero; }
 	}
 
 	public class Collider : Component
 	{
 		public bool enabled = true, isTrigger;
-		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
-		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 	}
 	public class MeshCollider : Collider { public bool convex; }
 	public class Collider2D : Behaviour { }
 
 	public struct ContactPoint
 	{
-		public Vector3 point, normal;
+		public Vector3 point;
 	}
 
 	/// <summary>What OnCollision* receives: the other body. Tests build one with the stand-in's constructor.</summary>
@@ -60,17 +56,15 @@ namespace UnityEngine
 		public Collider collider { get; private set; }
 		public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
+		public Rigidbody rigidbody { get { return collider == null ? null : collider.GetComponentInParent<Rigidbody>(); } }
 		public ContactPoint[] contacts { get; private set; } = new ContactPoint[0];
 	}
 
 	public struct RaycastHit
 	{
-		public Vector3 point, normal;
+		public Vector3 point;
 		public float distance;
 		public Collider collider;
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public struct LayerMask

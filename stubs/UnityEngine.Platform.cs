@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's platform side: Time, Debug, PlayerPrefs (a real store saved to a file),
 // Resources (tests' assets or blank placeholders), Application, Screen, Input with the stand-in's own
-// EngineInput (state set by tests and the start), SystemInfo, Social (never signed in), the Android Java bridge
+// EngineInput (state set by tests and the start), Social (never signed in), the Android Java bridge
 // (answers defaults), WWW helpers and QualitySettings.
 using System;
 using System.Collections.Generic;
@@ -151,10 +151,6 @@ namespace UnityEngine
 
 	public static class QualitySettings { public static int vSyncCount = 1; }
 
-}
-
-namespace UnityEngine
-{
 	public enum KeyCode { None = 0, Escape = 27, Home = 278, Menu = 319 }
 	public sealed class Gyroscope { public bool enabled; }
 	public sealed class Compass { public bool enabled; }
@@ -198,10 +194,7 @@ namespace UnityEngine
 		}
 		internal static void Clear() { EndFrame(); keysUp.Clear(); held = false; position = Vector3.zero; }
 	}
-}
 
-namespace UnityEngine
-{
 	/// <summary>The platform's game service is absent: never signed in, every request answers false.</summary>
 	public static class Social
 	{
@@ -230,7 +223,6 @@ namespace UnityEngine
 
 	public class WWW
 	{
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
 		public static string EscapeURL(string s, System.Text.Encoding e) { return Uri.EscapeDataString(s); }
 	}
 }

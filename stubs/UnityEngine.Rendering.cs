@@ -53,16 +53,15 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		public Texture mainTexture;
 		public int renderQueue = 2000;
 		public Material() { }
-		public Material(Material source) { name = source.name; mainTexture = source.mainTexture; renderQueue = source.renderQueue; colors = new Dictionary<string, Color>(source.colors); floats = new Dictionary<string, float>(source.floats); }
+		public Material(Material source) { name = source.name; mainTexture = source.mainTexture; renderQueue = source.renderQueue; colors = new Dictionary<string, Color>(source.colors); }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public void SetColor(string propertyName, Color c) { colors[propertyName] = c; }
 		public Color GetColor(string propertyName) { return colors.TryGetValue(propertyName, out var c) ? c : Color.white; }
-		public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
-		public float GetFloat(string propertyName) { return floats.TryGetValue(propertyName, out var f) ? f : 0f; }
+		/// <summary>Shader parameters other than colours change nothing here.</summary>
+		public void SetFloat(string propertyName, float value) { }
 	}
 
 	public class Renderer : Component
@@ -113,24 +112,20 @@ namespace UnityEngine
 		public Color startColor = Color.white;
 		public float gravityModifier, startSize = 1f, startSpeed = 5f, startLifetime = 5f, emissionRate = 10f, duration = 5f;
 		public bool loop = true;
-		[NonSerialized] bool playing, paused;
+		[NonSerialized] bool playing;
 		[NonSerialized] float playStart;
-		/// <summary>Playing from Play until Stop/Clear, or until duration + lifetime has passed when not looping.</summary>
-		public bool isPlaying { get { return playing && !paused && (loop || Time.time - playStart < duration + startLifetime); } }
-		public float time { get { return playing ? Time.time - playStart : 0f; } set { playStart = Time.time - value; } }
+		/// <summary>Playing from Play until Stop, or until duration + lifetime has passed when not looping.</summary>
+		public bool isPlaying { get { return playing && (loop || Time.time - playStart < duration + startLifetime); } }
 		public void Play() { Play(true); }
 		public void Play(bool withChildren)
 		{
-			if (!paused || !playing) playStart = Time.time;
-			playing = true; paused = false;
+			playStart = Time.time;
+			playing = true;
 			if (withChildren) foreach (var p in Children()) p.Play(false);
 		}
-		public void Stop() { Stop(true); }
-		public void Stop(bool withChildren) { playing = paused = false; if (withChildren) foreach (var p in Children()) p.Stop(false); }
-		public void Pause() { Pause(true); }
-		public void Pause(bool withChildren) { if (playing) paused = true; if (withChildren) foreach (var p in Children()) p.Pause(false); }
-		public void Clear() { Clear(true); }
-		public void Clear(bool withChildren) { if (withChildren) foreach (var p in Children()) p.Clear(false); }
+		public void Stop() { foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) p.playing = false; }
+		/// <summary>Removes the live particles: none are simulated here.</summary>
+		public void Clear() { }
 		IEnumerable<ParticleSystem> Children()
 		{
 			foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) if (p != this) yield return p;
@@ -155,17 +150,12 @@ namespace UnityEngine
 		public TextAnchor anchor = TextAnchor.UpperLeft;
 	}
 
-	public class Texture : Object
-	{
-		public virtual int width { get; set; }
-		public virtual int height { get; set; }
-	}
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public class Texture : Object { }
+	public enum TextureFormat { ARGB32 = 5 }
 	public class Texture2D : Texture
 	{
-		public Texture2D() : this(1, 1) { }
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
+		public Texture2D() { }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { }
 		public void ReadPixels(Rect source, int destX, int destY) { }
 		public void Apply() { }
 		/// <summary>Nothing is rendered, so a shot holds no picture: the encoders give no bytes and LoadImage reads none.</summary>
@@ -174,19 +164,8 @@ namespace UnityEngine
 		public bool LoadImage(byte[] data) { return false; }
 	}
 
-	public class Sprite : Object
-	{
-		public Texture2D texture;
-		public Rect rect;
-		public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / 100f, rect.height / 100f, 0f)); } }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, name = texture == null ? "" : texture.name }; }
-	}
-
-	public class Light : Behaviour
-	{
-		public Color color = Color.white;
-		public float intensity = 1f;
-	}
+	public class Sprite : Object { }
+	public class Light : Behaviour { }
 
 	public static class RenderSettings { public static Color ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f); }
 
