@@ -59,6 +59,7 @@ namespace UnityEngine
 					if (type.IsInstanceOfType(c) && !c.destroyed) return c;
 			return null;
 		}
+		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
 			var r = new List<T>();

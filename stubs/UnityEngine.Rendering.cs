@@ -155,6 +155,7 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		public Texture2D() { }
+		public Texture2D(int width, int height) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { }
 		public void ReadPixels(Rect source, int destX, int destY) { }
 		public void Apply() { }
