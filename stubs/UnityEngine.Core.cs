@@ -60,14 +60,15 @@ namespace UnityEngine
 			return null;
 		}
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static T[] FindObjectsOfType<T>() where T : Object
+		public static Object[] FindObjectsOfType(Type type)
 		{
-			var r = new List<T>();
+			var r = new List<Object>();
 			foreach (var go in EngineLoop.SceneObjects())
 				foreach (var c in go.comps)
-					if (c is T t && !c.destroyed) r.Add(t);
+					if (type.IsInstanceOfType(c) && !c.destroyed) r.Add(c);
 			return r.ToArray();
 		}
+		public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
 	}
 
 	public sealed class GameObject : Object
@@ -129,7 +130,8 @@ namespace UnityEngine
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public T[] GetComponents<T>() { var r = new List<T>(); foreach (var c in comps) if (c is T t) r.Add(t); return r.ToArray(); }
-		public T GetComponentInChildren<T>() { var a = GetComponentsInChildren<T>(false); return a.Length > 0 ? a[0] : default(T); }
+		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+		public T GetComponentInChildren<T>(bool includeInactive) { var a = GetComponentsInChildren<T>(includeInactive); return a.Length > 0 ? a[0] : default(T); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
@@ -195,7 +197,8 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
+		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(false); }
+		public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
