@@ -30,6 +30,7 @@ public static class BootScene
 		BuildAdManager();
 		BuildAudioManager();
 		BuildDialogManager();
+		BuildGlobalManagers();
 
 		Root.SetActive(true);
 		return scene;
@@ -90,7 +91,52 @@ public static class BootScene
 		dialog.mButtonPref = button;
 	}
 
-	static tk2dSpriteController Sprite(GameObject go)
+	static void BuildGlobalManagers()
+	{
+		Child(Root, "NiftyNetwork").AddComponent<NiftyNetwork>();
+		Child(Root, "TouchManager").AddComponent<TouchManager>();
+		var camera = Child(Root, "UICamera");
+		camera.AddComponent<Camera>().orthographic = true;
+		Child(Root, "GlobalCameraManager").AddComponent<GlobalCameraManager>().mMainCamera = camera;
+
+		var shot = Child(Root, "ScreenShotManager").AddComponent<ScreenShotManager>();
+		shot.dialogObject = Child(shot.gameObject, "Preview");
+		shot.mScreenShotRenderer = Child(shot.dialogObject, "Picture").AddComponent<MeshRenderer>();
+		shot.dialogObject.SetActive(false);
+
+		var help = Child(Root, "Scene_Help").AddComponent<Scene_Help>();
+		help.mHelpObj = Child(help.gameObject, "Help");
+		help.mHelpManager = help.mHelpObj.AddComponent<HelpManager>();
+		help.mHelpManager.mHelpList = new GameObject[] { Child(help.mHelpObj, "Page0"), Child(help.mHelpObj, "Page1") };
+		help.mHelpObj.SetActive(false);
+
+		var cutIn = Child(Root, "CutInManager").AddComponent<CutInManager>();
+		cutIn.mCutInObj = Child(cutIn.gameObject, "CutIn");
+		cutIn.mPointNumber = Number(Child(cutIn.mCutInObj, "Point"));
+		cutIn.mCutInObj.SetActive(false);
+
+		var gameCenter = Child(Root, "GameCenterManagerCustom").AddComponent<GameCenterManagerCustom>();
+		gameCenter.LEADER_BOARD_ID = new string[] { "endless", "hard1", "hard2", "hard3", "hard4", "hard5", "hard6", "goeraser" };
+	}
+
+	/// <summary>A digit display as the game's number prefabs hold it: one font per FONT_TYPE, sprites named by character.</summary>
+	public static NumberSpriteManager Number(GameObject go)
+	{
+		var number = go.AddComponent<NumberSpriteManager>();
+		number.mFont = new tk2dSpriteCollectionData[(int)NumberSpriteManager.FONT_TYPE.MAX];
+		for (int i = 0; i < number.mFont.Length; ++i)
+		{
+			number.mFont[i] = Child(go, "Font" + i).AddComponent<tk2dSpriteCollectionData>();
+			number.mFont[i].spriteNames = new string[] { "0", "1", "2", "3", "4", "5", "6", "7", "8", "9", ",", ".", ":", "-", "/" };
+		}
+		var digit = new GameObject("Digit");
+		EngineLoop.PutResource("Number/Digit", digit);
+		number.mSpritePref = Sprite(digit);
+		number.SIZE = 1f;
+		return number;
+	}
+
+	public static tk2dSpriteController Sprite(GameObject go)
 	{
 		go.AddComponent<tk2dSprite>();
 		return go.AddComponent<tk2dSpriteController>();
