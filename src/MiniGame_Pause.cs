@@ -93,7 +93,7 @@ public class MiniGame_Pause : MonoBehaviour //  ポーズクラス.
         // 戻る遷移共通SE.
         SingletonCustom<AudioManager>.Instance.SePlay( AudioManager.SE_INDEX.BUTTON_OK01, false );
         
-        SingletonCustom<SceneManager>.Instance.NextScene( SceneManager.SCENE_TYPE.CHALLENGE, LoadingManager.FADE_TYPE.OUT, false );
+        SingletonCustom<SceneManager>.Instance.NextScene( SceneManager.SCENE_TYPE.MINI_GAME, LoadingManager.FADE_TYPE.OUT, false );
         
         // The retry flag is set after the scene change has been requested. It only has to be set
         // before the next scene reads it.
