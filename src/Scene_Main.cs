@@ -163,6 +163,7 @@ public class Scene_Main : StateBaseClass
 		        mSingleMenuObject.transform.parent = mUIAnchor;
             }
 	        ShowMenuSingle(true);
+	        mSingleMenuObject.SetEndlessStageData();
         }else {
 	        if (mMultiMenuObject == null) {
         		if(mMultiMenuObjPref == null) {

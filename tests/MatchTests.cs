@@ -123,6 +123,8 @@ public class MatchTests
 		pause.mSaveButton = Add<tk2dButtonController>(pause.gameObject, "Save");
 		pause.mSaveButton.gameObject.AddComponent<tk2dButton>();
 		pause.mSaveAnchor = Child(pause.gameObject, "Saved");
+		pause.mEndlessStageMax = Number(pause.gameObject, "Max");
+		pause.mEndlessStageNum = Number(pause.gameObject, "Now");
 
 		var points = new GameObject("PointGetManager");
 		points.SetActive(false);
@@ -358,6 +360,7 @@ public class MatchTests
 		main.ClickMenuButton();
 		Assert.True(StateBaseClass.CheckPauseFlg(StateBaseClass.PAUSE_LEVEL.GAME));
 		var menu = main.GetComponentInChildren<PauseMenuManager>();
+		Assert.Equal(3, menu.mEndlessStageNum.GetNumber(0));
 		menu.ClickResumeButton();
 		Assert.False(StateBaseClass.CheckPauseFlg(StateBaseClass.PAUSE_LEVEL.GAME));
 
