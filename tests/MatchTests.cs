@@ -435,6 +435,27 @@ public class MatchTests
 		Assert.Equal(3, PlayerPrefs.GetInt(MainEraserManager.SAVE_PLAYER_STOCK));
 	}
 
+	[Fact]
+	public void WhenTheLastErasersFallTogetherTheOneWhoFlickedWins()
+	{
+		PlayerPrefs.SetInt("SINGLE_MODE_FLG", 1);
+		Build(0);
+		WaitStandby();
+		// The player's spare goes first; then the player's flick takes both erasers off the desk.
+		Flick();
+		Drop(0);
+		StopAll();
+		EngineLoop.RunSeconds(1.5f);
+		StopAll();
+		WaitStandby();
+		Flick();
+		Drop(0);
+		Drop(1);
+		StopAll();
+		Assert.True(Match.GetGameEndFlg());
+		Assert.Equal(MainEraserManager.PLAYER_TYPE.PLAYER_1, Match.GetWinPlayer());
+	}
+
 	// The online HUD and result that an online battle loads.
 	static void PutOnlineUi()
 	{
