@@ -6,7 +6,7 @@ using Xunit;
 public class MiniGameTests
 {
 	readonly SceneManager mScene;
-	GameObject mStage, mPlayer;
+	GameObject mStage;
 
 	public MiniGameTests()
 	{
@@ -40,15 +40,15 @@ public class MiniGameTests
 	/// <summary>The prefabs the scene's inspector fields point to: a stage, the eraser, and the scene itself.</summary>
 	void BuildScene()
 	{
-		mPlayer = Asset("MiniGameEraser01");
-		mPlayer.AddComponent<Rigidbody>();
-		mPlayer.AddComponent<Collider>();
-		var player = mPlayer.AddComponent<MiniGame_Player>();
-		player.mCrashWaveEffect = Add<ParticleSystem>(mPlayer, "CrashWave");
-		player.mDeathEffect = Add<ParticleSystem>(mPlayer, "Death");
-		player.mApperEffect = Add<ParticleSystem>(mPlayer, "Apper");
-		player.mAfterEffect = Add<ParticleSystem>(mPlayer, "After");
-		player.mTurnEffect = Add<ParticleSystem>(mPlayer, "Turn");
+		var eraser = Asset("MiniGameEraser01");
+		eraser.AddComponent<Rigidbody>();
+		eraser.AddComponent<Collider>();
+		var player = eraser.AddComponent<MiniGame_Player>();
+		player.mCrashWaveEffect = Add<ParticleSystem>(eraser, "CrashWave");
+		player.mDeathEffect = Add<ParticleSystem>(eraser, "Death");
+		player.mApperEffect = Add<ParticleSystem>(eraser, "Apper");
+		player.mAfterEffect = Add<ParticleSystem>(eraser, "After");
+		player.mTurnEffect = Add<ParticleSystem>(eraser, "Turn");
 
 		mStage = Asset("Stage");
 		var stage = mStage.AddComponent<MiniGame_MiniGame>();
@@ -173,7 +173,7 @@ public class MiniGameTests
 	public void EnterPlaysOncePerServerDay()
 	{
 		Enter();
-		Assert.True(Find("HelpDialog").activeSelf);
+		Assert.True(Game.mHomerunTitleDialog.activeSelf);
 		Assert.Equal("MiniGameEraser01(Clone)", Eraser.name);
 		Assert.Equal(Stage.mPlayerAnchor.transform.position, Eraser.transform.position);
 
@@ -190,8 +190,8 @@ public class MiniGameTests
 		Enter();
 		Game.ClickHelpOK();
 		EngineLoop.RunSeconds(2f);
-		Assert.True(Find("TimeDialog").activeSelf);
-		Assert.Equal(day.Year + "年" + day.Month + "月" + day.Day + "日", Find("LastPlay").GetComponent<TextMesh>().text);
+		Assert.True(Game.mHomerunTimeDialog.activeSelf);
+		Assert.Equal(day.Year + "年" + day.Month + "月" + day.Day + "日", Game.mHomerunEraser.mLastPlay.text);
 		Assert.False(Players.GetGameStartFlg());
 
 		// The next server day plays again; a failed answer opens the error dialog.
@@ -202,6 +202,10 @@ public class MiniGameTests
 		Assert.True(Players.GetGameStartFlg());
 		Game.CallbackTime(new NiftyNetwork.ReturnTime());
 		Assert.True(Find("FailedDialog").transform.Find("Dialog").gameObject.activeSelf);
+		// "No" on the help goes back to the title.
+		Game.ClickHelpNo();
+		EngineLoop.RunSeconds(1f);
+		Assert.True(mScene.CheckNowScene(SceneManager.SCENE_TYPE.TITLE));
 	}
 
 	[Fact]
@@ -214,8 +218,8 @@ public class MiniGameTests
 		Assert.Equal(0, Players.GetStockNum());
 		Assert.True(Eraser.IsStandby());
 
-		// 100 down, to the right of the eraser (at the screen's centre): speed 100^2 * 0.00045 up the table,
-		// spin from the release's side of the eraser, the last shot used.
+		// 100 down, 100 right of the eraser (at the screen's centre, 10 before the 3D camera): speed
+		// 100^2 * 0.00045 up the table, spin -50 * the cross of the unit drag and release-to-eraser vectors.
 		Drag(420f, 568f, 0f, -100f);
 		Assert.Equal(0f, Eraser.rigidbody.velocity.x, 4);
 		Assert.Equal(0f, Eraser.rigidbody.velocity.y, 4);
@@ -297,7 +301,7 @@ public class MiniGameTests
 		pause.ClickRetryButton();
 		EngineLoop.RunSeconds(2.5f);
 		Assert.True(mScene.CheckNowScene(SceneManager.SCENE_TYPE.MINI_GAME));
-		Assert.False(Find("HelpDialog").activeSelf);
+		Assert.False(Game.mHomerunTitleDialog.activeSelf);
 		Assert.True(Players.GetGameStartFlg());
 		Assert.False(Scene_MiniGame.gsMiniGameRetry);
 
@@ -305,5 +309,64 @@ public class MiniGameTests
 		Find("Pause").GetComponent<MiniGame_Pause>().ClickTitleButton();
 		EngineLoop.RunSeconds(1f);
 		Assert.True(mScene.CheckNowScene(SceneManager.SCENE_TYPE.TITLE));
+	}
+
+	[Fact]
+	public void HomeRunShotStoppedShortOfTheCheckLineIsAnOut()
+	{
+		Play();
+		int before = GameSaveData.GetEraserPoint();
+		Drag(420f, 568f, 0f, -100f);
+		Eraser.rigidbody.velocity = Eraser.rigidbody.angularVelocity = Vector3.zero;
+		EngineLoop.Step(2);
+		Assert.Equal(-1, Manager.GetResultNum());
+		// A zone reached afterwards does not turn an out into a hit.
+		Find("HomeRunZone").SendMessage("OnTriggerStay", Eraser.GetComponent<Collider>());
+		EngineLoop.RunSeconds(2f);
+		Assert.True(Result.gameObject.activeSelf && Result.Out.activeSelf);
+		Assert.Equal(before + 50, GameSaveData.GetEraserPoint());
+	}
+
+	[Fact]
+	public void FallStageClearsOnItsQuotaOfTippedTargetsAndFailsWhenTheHorseTips()
+	{
+		var stage = mStage.GetComponent<MiniGame_MiniGame>();
+		stage.mTarget = new[] { StageObject("Paste0"), StageObject("Paste1"), StageObject("Paste2") };
+		stage.mObject = new[] { StageObject("Horse", fallNg: true) };
+		stage.mFallRot = new Vector3(60f, 60f, 60f);
+		BootScene.Set(stage, "QUOTA_FALL_NUM", 2);
+		Enter(34);	// "knock over six stick paste without knocking over the wooden horse": TARGET_FALL
+		// Tipped: an angle in [60, 300] on any axis; 30 and 330 are still standing.
+		Find("Paste0").transform.eulerAngles = new Vector3(30f, 0f, 0f);
+		Find("Paste1").transform.eulerAngles = new Vector3(0f, 0f, 330f);
+		Find("Paste2").transform.eulerAngles = new Vector3(90f, 0f, 0f);
+		EngineLoop.Step(2);
+		Assert.False(Manager.IsGameClear());
+		Find("Paste1").transform.eulerAngles = new Vector3(0f, 0f, 300f);
+		EngineLoop.Step(2);
+		Assert.True(Manager.IsGameClear());
+
+		// The horse is knocked: moving, tilted past its 30 degrees.
+		var horse = Find("Horse");
+		horse.transform.eulerAngles = new Vector3(45f, 0f, 0f);
+		horse.GetComponent<Rigidbody>().velocity = Vector3.one;
+		EngineLoop.Step(2);
+		Assert.True(Manager.IsGameFailed());
+	}
+
+	[Fact]
+	public void ResultPointsFollowTheZoneTable()
+	{
+		Enter();
+		// Zone result -> points: 0 three-base, 1 double play, 2 home run, -1/3 out, 4 two-base, 5 hit, others none.
+		int[,] table = { { 0, 300 }, { 1, 30 }, { 2, 500 }, { -1, 50 }, { 3, 50 }, { 4, 200 }, { 5, 100 }, { 6, 0 } };
+		for (int i = 0; i < table.GetLength(0); ++i)
+		{
+			int before = GameSaveData.GetEraserPoint();
+			Stage.SetResultNum(table[i, 0]);
+			Manager.OpenMiniGameResult();
+			Assert.Equal(before + table[i, 1], GameSaveData.GetEraserPoint());
+		}
+		Assert.Equal(1, OnlineUserData.GetAchieveInt(OnlineUserData.ACHIEVE_TYPE.HORMRUN));
 	}
 }
