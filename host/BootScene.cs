@@ -96,7 +96,9 @@ public static class BootScene
 		Child(Root, "NiftyNetwork").AddComponent<NiftyNetwork>();
 		Child(Root, "TouchManager").AddComponent<TouchManager>();
 		var camera = Child(Root, "UICamera");
-		camera.AddComponent<Camera>().orthographic = true;
+		var uiCamera = camera.AddComponent<Camera>();
+		uiCamera.orthographic = true;
+		uiCamera.orthographicSize = Screen.height / 2f;		// the 2D UI is laid out a unit a pixel
 		Child(Root, "GlobalCameraManager").AddComponent<GlobalCameraManager>().mMainCamera = camera;
 
 		var shot = Child(Root, "ScreenShotManager").AddComponent<ScreenShotManager>();

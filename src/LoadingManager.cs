@@ -46,6 +46,8 @@ public class LoadingManager : MonoBehaviour
 		if(_sceneChange)
 		{
 			SingletonCustom<SceneManager>.Instance.DestroyScene();
+			// The old scene is gone at the frame's end; a scene that loads itself again wakes after it.
+			yield return null;
 			SingletonCustom<SceneManager>.Instance.LoadScene();
 		}
 
