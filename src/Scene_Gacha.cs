@@ -163,11 +163,11 @@ public class Scene_Gacha :StateBaseClass
 		}
 
 		//スクリーンフラグがtrueでwaitとスクリーンショットマネージャーのフラグがfalseならメニューフレーム表示
-		if( screenFlg == true && StateType == STATE_TYPE.RETRY_WAIT && 
+		if( screenFlg == true && ( StateType == STATE_TYPE.RETRY_WAIT || StateType == STATE_TYPE.WAIT ) && 
 		   SingletonCustom<ScreenShotManager>.Instance.dialogObject.activeSelf == false )
 		{
-			// The menu comes back only after a screenshot was taken in RETRY_WAIT and the
-			// screenshot dialog has been closed.
+			// The menu comes back once the screenshot dialog has been closed, in the states that
+			// show it (WAIT and RETRY_WAIT).
 			screenFlg = false;
 			menuFrame.SetActive(true);
 		}
@@ -1147,8 +1147,7 @@ public class Scene_Gacha :StateBaseClass
 
 		SingletonCustom<ScreenShotManager>.Instance.ShowScreenShot( true );
 
-		// Set only after the preview is shown, which stops a second capture; it is cleared in
-		// Update only in RETRY_WAIT, so a shot taken in another state keeps the button blocked.
+		// Set only after the preview is shown, which stops a second capture until Update clears it.
 		screenFlg = true;
 	}
 }
