@@ -244,7 +244,7 @@ public class ResultRound1Manager : StateBaseClass
 	}
 
 	void CompleteCloseFailedSendScoreDialog() {
-		dialogBackObj.SetActive(false);
+		failedSendScoreDialog.SetActive(false);
 		dialogBackObj.SetActive(false);
 	}
 	void ClickFailedScoreRound1Button() {

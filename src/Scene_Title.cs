@@ -345,9 +345,9 @@ public class Scene_Title : StateBaseClass
 		{
 			DateTime eventStartTime = DateTime.Parse("2017/09/21");
 			DateTime eventEndTime = DateTime.Parse("2017/09/28");
-			// PlayerPrefs.GetString returns an empty string for a missing key, and DateTime.Parse
-			// rejects it. This check relies on the login time having been saved already.
-			DateTime loginTime = DateTime.Parse(PlayerPrefs.GetString(InviteDialog.SAVE_LOGIN_TIME));
+			// Without a saved login time (no server time yet) the login counts as before the event,
+			// so the check repeats on a later launch.
+			DateTime loginTime = DateTime.Parse(PlayerPrefs.GetString(InviteDialog.SAVE_LOGIN_TIME, "0001/01/01"));
 	
 			// eventEndTime is midnight at the start of its day, so a login later that same day
 			// falls into the after-event branch. Inside the window the player gets the dialog plus
