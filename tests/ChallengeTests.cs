@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -9,6 +10,8 @@ using Xunit;
 public class ChallengeTests : IDisposable
 {
 	const Challenge_Data.ChallengeType SINGLE = Challenge_Data.ChallengeType.SINGLE;
+	const Challenge_Data.ChallengeType BATTLE = Challenge_Data.ChallengeType.PARTY_MODE_BATTLE;
+	const Challenge_Data.ChallengeType COOP = Challenge_Data.ChallengeType.PARTY_MODE_COOP;
 	SceneManager scene;
 	Tk2dDialogManager dialog;
 
@@ -33,8 +36,8 @@ public class ChallengeTests : IDisposable
 		var list = Asleep(root, "StageList");
 		var stageList = list.AddComponent<Challenge_StageList>();
 		stageList.singleStageList = Enumerable.Range(0, 3).Select(a => new Challenge_StageList.AreaStageList { stageNameList = Enumerable.Range(0, 6).Select(s => "S" + s).ToArray() }).ToList();
-		stageList.partyModeBattleStageList = new System.Collections.Generic.List<Challenge_StageList.AreaStageList>();
-		stageList.partyModeCoopStageList = new System.Collections.Generic.List<Challenge_StageList.AreaStageList>();
+		stageList.partyModeBattleStageList = Enumerable.Range(0, 2).Select(a => new Challenge_StageList.AreaStageList { stageNameList = new[] { "P0", "P1" } }).ToList();
+		stageList.partyModeCoopStageList = Enumerable.Range(0, 1).Select(a => new Challenge_StageList.AreaStageList { stageNameList = new[] { "P0", "P1" } }).ToList();
 		list.SetActive(true);
 
 		dialog = Get<Tk2dDialogManager>();
@@ -110,9 +113,9 @@ public class ChallengeTests : IDisposable
 	}
 	static bool Locked(ChallengeSelect_Page page) { return ((GameObject)Field(page, "lockObj")).activeSelf; }
 
-	// The challenge scene with its managers, and the prefabs a single stage loads: the stage (set up by the test), the
-	// eraser, the start direction and the result.
-	void PutChallengeScene(int stageNo, Action<GameObject, Challenge_Stage> setupStage = null)
+	// The challenge scene with its managers, and the prefabs it loads besides the stage: the eraser, the start
+	// direction, the result, and in party mode the turn cut-in and the ranking.
+	void PutChallengeScene()
 	{
 		var root = Prefab("Scene_Challenge");
 		var camera = Child(root, "3DCamera").AddComponent<Camera>();
@@ -127,21 +130,17 @@ public class ChallengeTests : IDisposable
 			"mStockInfinityObj", Child(players, "Infinity"), "mUIAnchor", Child(players, "UI").transform);
 		players.GetComponent<Challenge_PlayerManager>().mPuckArrow = Sprite(Child(players, "Arrow"));
 
-		var stageRoot = Prefab("ChallengeStage/Area" + (stageNo / Challenge_Data.CHALLENGE_ONESET_NUM).ToString("D2") + "/S" + stageNo % Challenge_Data.CHALLENGE_ONESET_NUM);
-		var stage = stageRoot.AddComponent<Challenge_Stage>();
-		stage.mPlayerAnchor = new[] { Child(stageRoot, "Anchor0") };
-		stage.mPlayerAnchor[0].transform.position = new Vector3(0f, 0f, -2f);
-		setupStage?.Invoke(stageRoot, stage);
-
 		var eraser = Prefab("Eraser/Eraser0");
 		eraser.tag = Challenge_Data.TAG_PLAYER;
 		eraser.AddComponent<Rigidbody>();
 		var body = Child(eraser, "Body");
+		body.tag = Challenge_Data.TAG_PLAYER;
 		body.AddComponent<Collider>();
 		var player = eraser.AddComponent<Challenge_Player>();
 		player.mApperEffect = Particle(eraser, "Apper");
 		player.mTurnEffect = Particle(eraser, "Turn");
 		player.mTrailEffect = new TrailRenderer[0];
+		player.changeColorData = new Challenge_Player.ChangeColorData[0];
 		Wire(player, "mEraserObject", new[] { body });
 		foreach (string effect in new[] { "AfterEffect", "DeathEffect", "CrashWaveEffect" }) Prefab("Challenge/Effect/" + effect).AddComponent<ParticleSystem>();
 
@@ -152,9 +151,102 @@ public class ChallengeTests : IDisposable
 		var result = Prefab("Challenge/UI/ResultAnchor");
 		Wire(result.AddComponent<Challenge_Result>(), "mClearObject", Child(result, "Clear"), "mFailedObject", Child(result, "Failed"));
 
+		var cutIn = Prefab("Production/TurnCutInProduction").AddComponent<TurnCutInProduction>();
+		cutIn.mTurnCutInObj = Child(cutIn.gameObject, "CutIn");
+		Child(cutIn.mTurnCutInObj, "EraserIcon").AddComponent<tk2dSprite>();
+		Child(cutIn.mTurnCutInObj, "PlayerNo").AddComponent<tk2dSprite>();
+		cutIn.mTurnCutInParts = Enumerable.Range(0, 4).Select(i => Sprite(Child(cutIn.mTurnCutInObj, "Part" + i))).ToArray();
+		PutPartyBattleResult();
+	}
+
+	// A single stage (flat number) set up by the test, chosen as the select scene would.
+	void PutChallengeScene(int stageNo, Action<GameObject, Challenge_Stage> setupStage = null)
+	{
+		PutChallengeScene();
+		var stageRoot = Prefab("ChallengeStage/Area" + (stageNo / Challenge_Data.CHALLENGE_ONESET_NUM).ToString("D2") + "/S" + stageNo % Challenge_Data.CHALLENGE_ONESET_NUM);
+		var stage = stageRoot.AddComponent<Challenge_Stage>();
+		stage.mPlayerAnchor = new[] { Child(stageRoot, "Anchor0") };
+		stage.mPlayerAnchor[0].transform.position = new Vector3(0f, 0f, -2f);
+		setupStage?.Invoke(stageRoot, stage);
+
 		Challenge_Data.SetChallengeType(SINGLE);
 		Challenge_Data.SetSelectChallengeNo(stageNo);
 	}
+
+	// The party ranking: per player count (2, 3, 4) its anchor, player-number and rank sprites and effects.
+	static void PutPartyBattleResult()
+	{
+		var root = Prefab("Challenge/UI/PartyBattleResult");
+		var fireWorks = Child(root, "FireWorks").AddComponent<FireWorksManager>();
+		fireWorks.mFireWorkPref = Prefab("FireWork");
+		Func<string, int, PartyBattle_Result.SpriteList> sprites = (name, n) => new PartyBattle_Result.SpriteList { sprite = Enumerable.Range(0, n).Select(i => Sprite(Child(root, name + n + "_" + i))).ToArray() };
+		Wire(root.AddComponent<PartyBattle_Result>(),
+			"resultAnchor", Enumerable.Range(2, 3).Select(n => Asleep(root, "Result" + n)).ToArray(),
+			"playerNoAnchors", Enumerable.Range(0, 4).Select(i => Child(root, "PlayerNoAnchor" + i)).ToArray(),
+			"playerNo", Enumerable.Range(2, 3).Select(n => sprites("PlayerNo", n)).ToArray(),
+			"rankTex", Enumerable.Range(2, 3).Select(n => sprites("Rank", n)).ToArray(),
+			"playerShowEffect", Enumerable.Range(2, 3).Select(n => new PartyBattle_Result.EffectList { effect = Enumerable.Range(0, n).Select(i => Particle(root, "Show" + n + "_" + i)).ToArray() }).ToArray(),
+			"crackerEffect", Particle(root, "Cracker"), "confettiEffect", new[] { Particle(root, "Confetti") }, "appearEffect", Particle(root, "Appear"),
+			"fadeSprite", Sprite(Child(root, "Fade")), "fireWorksManager", fireWorks);
+	}
+
+	// A party stage prefab: the players' anchors in a row, one shot each, one target needed.
+	static void PutPartyStage(Challenge_Data.ChallengeType type, int area, int no, int playerNum, Action<GameObject, PartyMode_Stage> setup = null)
+	{
+		var root = Prefab("PartyModeStage/" + (type == BATTLE ? "Battle" : "Coop") + "/Area" + area.ToString("D2") + "/P" + no);
+		var stage = root.AddComponent<PartyMode_Stage>();
+		stage.playerNum = playerNum;
+		stage.eraserType = new Challenge_Data.EraserType[playerNum];
+		stage.playerAnchor = Enumerable.Range(0, playerNum).Select(i => Child(root, "Anchor" + i)).ToArray();
+		for (int i = 0; i < playerNum; i++) stage.playerAnchor[i].transform.position = new Vector3(i, 0f, -2f);
+		stage.objList = new List<Challenge_Object>();
+		stage.hitCheckList = new List<Challenge_HitCheck>();
+		stage.thumbnail = new Texture2D(2, 2);
+		stage.clearConditions = "P" + no;
+		stage.clearNeedNum = 1;
+		setup?.Invoke(root, stage);
+	}
+
+	// The challenge scene on a party stage picked on the party select page.
+	void PutPartyChallenge(Challenge_Data.ChallengeType type, int playerNum, Action<GameObject, PartyMode_Stage> setup)
+	{
+		PutChallengeScene();
+		PutPartyStage(type, 0, 0, playerNum, setup);
+		Challenge_Data.SetChallengeType(type);
+		Challenge_Data.SetSelectChallengeAreaNo(0);
+		Challenge_Data.SetSelectChallengeNo(0);
+	}
+
+	// The party select scene with its scroller, mode title and switch, and the page prefab it loads (two stages a page).
+	static void PutPartySelectScene()
+	{
+		var root = Prefab("Scene_PartyModeSelect");
+		var scroll = Child(root, "Scroll").AddComponent<ScrollManager>();
+		scroll.mScrollObj = Child(scroll.gameObject, "Pages").transform;
+		var partyType = Sprite(Child(root, "PartyType"));
+		partyType.Sprite.Collection = Child(root, "Sprites").AddComponent<tk2dSpriteCollectionData>();
+		partyType.Sprite.Collection.spriteNames = new[] { "party_mode_vs", "party_mode_coop" };
+		var typeChange = Child(root, "TypeChange");
+		typeChange.AddComponent<tk2dSprite>();
+		Wire(root.AddComponent<Scene_PartyModeSelect>(), "partyType", partyType, "scrollManager", scroll, "comingSoonPage", Child(root, "ComingSoon").transform,
+			"pageLeftMoveBtn", new GameObject[0], "pageRightMoveBtn", new GameObject[0], "helpDialog", Asleep(root, "Help"),
+			"havePoint", BootScene.Number(Child(root, "Point")), "typeChangeBtn", typeChange.AddComponent<tk2dButtonController>(), "areaNoText", Child(root, "AreaNo").AddComponent<TextMesh>());
+
+		var page = Prefab("Page/PartyModeSelectPage");
+		Wire(page.AddComponent<PartyModeSelectPage>(), "buttonList", Enumerable.Range(0, 2).Select(i =>
+		{
+			var button = Child(page, "Button" + i);
+			return Wire(button.AddComponent<PartyModeSelectButton>(), "playNum", Child(button, "Num").AddComponent<TextMesh>(), "playNumBack", Sprite(Child(button, "NumBack")),
+				"thumbnail", Child(button, "Thumbnail").AddComponent<MeshRenderer>(), "frame", Sprite(Child(button, "Frame")));
+		}).ToArray());
+	}
+
+	static PartyModeSelectButton[] PartyButtons(Scene_PartyModeSelect select)
+	{
+		var page = ((List<PartyModeSelectPage>)Field(select, "selectPageList"))[1];
+		return (PartyModeSelectButton[])Field(page, "buttonList");
+	}
+	static string PlayNum(PartyModeSelectButton button) { return ((TextMesh)Field(button, "playNum")).text; }
 
 	static Challenge_PlayerManager Players { get { return Get<Challenge_PlayerManager>(); } }
 	static Challenge_StageManager Stages { get { return Get<Challenge_StageManager>(); } }
@@ -205,7 +297,7 @@ public class ChallengeTests : IDisposable
 		target.AddComponent<Rigidbody>();
 		return target.AddComponent<Challenge_Object>();
 	}
-	static T StagePart<T>(string name) where T : Component { return Stages.GetStage().transform.Find(name).GetComponent<T>(); }
+	static T StagePart<T>(string name) where T : Component { return Stages.GetStageTransform().Find(name).GetComponent<T>(); }
 
 	// Shoots, lets the eraser come to rest and waits for the scene to show the result.
 	void ShootAndSettle(Action whileMoving = null)
@@ -500,5 +592,218 @@ public class ChallengeTests : IDisposable
 
 		Assert.Equal(cleared, Stages.IsGameClear());
 		Assert.Equal(!cleared, Stages.IsGameFailed());
+	}
+
+	// ---------------------------------------------------------------- party mode
+	[Fact]
+	public void PartySelectListsTheChosenModesStagesSwitchesModeReturnsAndOpensThePickedStage()
+	{
+		PutPartySelectScene();
+		for (int area = 0; area < 2; area++)
+			for (int no = 0; no < 2; no++) PutPartyStage(BATTLE, area, no, 2 + 2 * no);
+		for (int no = 0; no < 2; no++) PutPartyStage(COOP, 0, no, 2 + no);
+		Dormant<TitleModeSelect>().ClickPartyBattleButton();
+		EngineLoop.RunSeconds(1f);
+		Assert.True(scene.CheckNowScene(SceneManager.SCENE_TYPE.PARTY_MODE_SELECT));
+
+		var select = UnityEngine.Object.FindObjectOfType<Scene_PartyModeSelect>();
+		Assert.Equal(new[] { "2人用", "4人用" }, PartyButtons(select).Select(PlayNum));
+		Assert.Equal("party_mode_vs", ((tk2dSpriteController)Field(select, "partyType")).TextureName);
+		Assert.Equal("party_mode_coop", ((tk2dButtonController)Field(select, "typeChangeBtn")).TextureName);
+
+		select.ClickTypeChangeButton();
+		EngineLoop.RunSeconds(1f);
+		Assert.Equal(COOP, Challenge_Data.GetChallengeTye());
+		Assert.Equal(new[] { "2人用", "3人用" }, PartyButtons(select).Select(PlayNum));
+		Assert.Equal("party_mode_coop", ((tk2dSpriteController)Field(select, "partyType")).TextureName);
+
+		select.ClickReturnButton();
+		EngineLoop.RunSeconds(1f);
+		Assert.True(scene.CheckNowScene(SceneManager.SCENE_TYPE.TITLE));
+
+		Dormant<TitleModeSelect>().ClickPartyBattleButton();
+		EngineLoop.RunSeconds(1f);
+		select.ClickRightArrowButton();
+		EngineLoop.RunSeconds(1f);
+		PartyButtons(select)[1].ClickButton();
+		EngineLoop.RunSeconds(1f);
+		Assert.True(scene.CheckNowScene(SceneManager.SCENE_TYPE.CHALLENGE));
+		Assert.Equal(1, Challenge_Data.GetSelectChallengeAreaNo());
+		Assert.Equal(1, Challenge_Data.GetSelectChallengeNo());
+	}
+
+	[Fact]
+	public void PartyPlayPutsThePlayersOnTheirShuffledAnchorsAndTurnsFollowTheTurnOrder()
+	{
+		PutPartyChallenge(BATTLE, 4, (root, stage) => { stage.isRandomPlayerAnchor = true; stage.clearType = Challenge_Data.ClearType.TARGET_DROP_PB; });
+		StartChallenge();
+		var order = Stages.GetPlayerTurnOrder();
+		Assert.Equal(new[] { 0, 1, 2, 3 }, order.OrderBy(i => i));
+		for (int i = 0; i < 4; i++)
+		{
+			Assert.Equal(Stages.GetPlayerAnchor(i).transform.position, Players.GetMyEraser(i).transform.position);
+			Assert.Equal(new Vector3(i, 0f, -2f), Players.GetMyEraser(order[i]).transform.position);
+		}
+
+		Assert.Equal(order[0], Players.GetTurnNo());
+		ShootAndSettle();
+		Assert.Equal(order[1], Players.GetTurnNo());
+		Assert.Equal(-1, Players.GetStockNum(order[0]));
+		ShootAndSettle();
+		Assert.Equal(order[2], Players.GetTurnNo());
+	}
+
+	// The co-op clear types: a target dropped, a target fallen over, a target touched, every enemy knocked off.
+	[Theory]
+	[InlineData(Challenge_Data.ClearType.TARGET_DROP)]
+	[InlineData(Challenge_Data.ClearType.TARGET_FALL)]
+	[InlineData(Challenge_Data.ClearType.CONTACT_CHECK)]
+	[InlineData(Challenge_Data.ClearType.ENEMY_DROP)]
+	public void CoopStageClearsByItsClearType(Challenge_Data.ClearType clearType)
+	{
+		PutPartyChallenge(COOP, 2, (root, stage) =>
+		{
+			stage.clearType = clearType;
+			stage.objList.Add(Target(root, "Target"));
+			var hit = Wire(Child(root, "Spot").AddComponent<Challenge_HitCheck>(), "IS_MOMENT", true);
+			hit.tag = Challenge_Data.TAG_TARGET;
+			stage.hitCheckList.Add(hit);
+			var enemy = Child(root, "Enemy");
+			enemy.AddComponent<Rigidbody>();
+			var e = enemy.AddComponent<Challenge_Enemy>();
+			e.mCrashWaveEffect = Particle(enemy, "Wave");
+			e.mDeathEffect = Particle(enemy, "Death");
+			e.mAfterEffect = Particle(enemy, "After");
+			e.mTurnEffect = Particle(enemy, "Turn");
+			Wire(Child(root, "Enemies").AddComponent<PartyMode_EnemyManager>(), "mEnemy", new[] { e });
+		});
+		StartChallenge();
+		ShootAndSettle(() =>
+		{
+			var target = StagePart<Challenge_Object>("Target");
+			if (clearType == Challenge_Data.ClearType.TARGET_DROP) target.SendMessage("OnTriggerEnter", Goal().GetComponent<Collider>());
+			if (clearType == Challenge_Data.ClearType.TARGET_FALL) target.transform.eulerAngles = new Vector3(90f, 0f, 0f);
+			if (clearType == Challenge_Data.ClearType.CONTACT_CHECK) StagePart<Challenge_HitCheck>("Spot").SendMessage("OnTriggerEnter", Body(Eraser));
+			if (clearType == Challenge_Data.ClearType.ENEMY_DROP) StagePart<Challenge_Enemy>("Enemy").SendMessage("OnTriggerEnter", Goal().GetComponent<Collider>());
+		});
+
+		Assert.True(Stages.IsGameClear());
+		Assert.True(ResultShows("mClearObject"));
+		Assert.True(Challenge_Data.GetChallengeClearData(COOP, 0));
+	}
+
+	[Fact]
+	public void CoopStageFailsWhenTheShotsLeftCannotReachTheGoal()
+	{
+		PutPartyChallenge(COOP, 2, (root, stage) =>
+		{
+			stage.clearType = Challenge_Data.ClearType.TARGET_DROP;
+			stage.objList.Add(Target(root, "Target"));
+			stage.clearNeedNum = 2;
+			stage.stockNum = 2;
+			stage.isFailureStockNotEnough = true;
+		});
+		StartChallenge();
+		ShootAndSettle();
+		Assert.False(Stages.IsGameFailed());
+		ShootAndSettle();
+		Assert.False(Stages.IsGameFailed());
+		ShootAndSettle();
+		Assert.True(Stages.IsGameFailed());
+		Assert.True(ResultShows("mFailedObject"));
+	}
+
+	// A battle (_PB) credits the target to the player whose turn it is; the result ranks both and closes.
+	[Fact]
+	public void BattleCreditsTheShooterRanksThePlayersAndTheRankingClosesToTheResult()
+	{
+		PutPartyChallenge(BATTLE, 2, (root, stage) =>
+		{
+			stage.clearType = Challenge_Data.ClearType.TARGET_DROP_PB;
+			stage.objList.Add(Target(root, "Target0"));
+			stage.objList.Add(Target(root, "Target1"));
+		});
+		StartChallenge();
+		ShootAndSettle();
+		Assert.False(Stages.IsGameClear());
+		ShootAndSettle(() => StagePart<Challenge_Object>("Target1").SendMessage("OnTriggerEnter", Goal().GetComponent<Collider>()));
+
+		Assert.Equal(new[] { 1, 0 }, Stages.GetPlayerRank());
+		var ranking = UnityEngine.Object.FindObjectOfType<PartyBattle_Result>();
+		Assert.True(ranking.IsInProduction());
+		var shown = ((PartyBattle_Result.SpriteList[])Field(ranking, "playerNo"))[0].sprite;
+		Assert.Equal(new[] { "rp_player_1", "rp_player_0" }, shown.Select(t => t.TextureName));
+		EngineLoop.RunSeconds(4f);
+		Assert.False(ranking.IsInProduction());
+		Assert.True(ResultShows("mClearObject"));
+	}
+
+	// Battle royal: no stock is used; the last one standing wins and the first to fall is last.
+	[Fact]
+	public void BattleRoyalRanksByDropOrderAndTheFourPlayerRankingCloses()
+	{
+		PutPartyChallenge(BATTLE, 4, (root, stage) => stage.clearType = Challenge_Data.ClearType.BATTLE_ROYAL);
+		StartChallenge();
+		Shoot();
+		Assert.Equal(0, Players.GetStockNum(0));
+		foreach (int knockedOff in new[] { 2, 3, 1 })
+		{
+			Players.GetMyEraser(knockedOff).SendMessage("OnTriggerEnter", Goal().GetComponent<Collider>());
+			EngineLoop.Step();
+		}
+		Land(Eraser);
+		EngineLoop.RunSeconds(2f);
+
+		Assert.True(Stages.IsGameClear());
+		Assert.Equal(new[] { 0, 1, 3, 2 }, Stages.GetPlayerRank());
+		var ranking = UnityEngine.Object.FindObjectOfType<PartyBattle_Result>();
+		Assert.True(ranking.IsInProduction());
+		EngineLoop.RunSeconds(7f);
+		Assert.False(ranking.IsInProduction());
+		Assert.True(ResultShows("mClearObject"));
+	}
+
+	// Stage_PointHitCheck: a point for each spot hit in a player's turn; the most points ranks first.
+	[Fact]
+	public void PointStageRanksTheMostPointsFirst()
+	{
+		PutPartyChallenge(BATTLE, 2, (root, stage) =>
+			Wire(Child(root, "Points").AddComponent<Stage_PointHitCheck>(), "hitCheckArea",
+				new[] { "A", "B" }.Select(n => Wire(Child(root, n).AddComponent<Challenge_HitCheck>(), "IS_MOMENT", true)).ToArray()));
+		StartChallenge();
+		ShootAndSettle(() => StagePart<Challenge_HitCheck>("A").SendMessage("OnTriggerEnter", Body(Eraser)));
+		Assert.False(Stages.IsGameClear());
+		ShootAndSettle(() =>
+		{
+			StagePart<Challenge_HitCheck>("A").SendMessage("OnTriggerEnter", Body(Eraser));
+			StagePart<Challenge_HitCheck>("B").SendMessage("OnTriggerEnter", Body(Eraser));
+		});
+
+		Assert.True(Stages.IsGameClear());
+		Assert.Equal(new[] { 1, 0 }, Stages.GetPlayerRank());
+	}
+
+	// Stage_EraserRace: only an eraser that passed the checkpoint can finish; finishing ranks it.
+	[Fact]
+	public void RaceStageRanksTheFinishersAfterTheCheckpoint()
+	{
+		PutPartyChallenge(BATTLE, 2, (root, stage) =>
+		{
+			stage.clearType = Challenge_Data.ClearType.TARGET_DROP_PB;
+			var goal = Wire(Child(root, "Goal").AddComponent<Stage_EraserRace>(), "IS_GOAL_AREA", true);
+			Wire(Child(root, "Checkpoint").AddComponent<Stage_EraserRace>(), "goalArea", goal);
+		});
+		StartChallenge();
+		ShootAndSettle(() => StagePart<Stage_EraserRace>("Goal").SendMessage("OnTriggerEnter", Body(Eraser)));
+		Assert.False(Players.GetMyEraser(0).IsClear());
+		ShootAndSettle(() =>
+		{
+			StagePart<Stage_EraserRace>("Checkpoint").SendMessage("OnTriggerEnter", Body(Eraser));
+			StagePart<Stage_EraserRace>("Goal").SendMessage("OnTriggerEnter", Body(Eraser));
+		});
+
+		Assert.True(Players.GetMyEraser(1).IsClear());
+		Assert.True(Stages.IsGameClear());
+		Assert.Equal(new[] { 1, 0 }, Stages.GetPlayerRank());
 	}
 }
