@@ -23,7 +23,6 @@ public class ChallengeTests : IDisposable
 		StateBaseClass.SetPauseFlg(StateBaseClass.PAUSE_LEVEL.NONE);
 		scene = BootScene.Build();
 		GameObject root = BootScene.Root;
-		Get<GlobalCameraManager>().GetMainCamera().camera.orthographicSize = Screen.height / 2;	// a unit a pixel, as the UI is laid out
 
 		var point = Asleep(root, "PointGetManager");
 		Wire(point.AddComponent<PointGetManager>(), "mDialogAnchor", Child(point, "Dialog"), "mRewardButton", Child(point, "Reward"),
