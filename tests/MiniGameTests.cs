@@ -15,8 +15,6 @@ public class MiniGameTests
 		NiftyBackend.Reset();
 		StateBaseClass.SetPauseFlg(StateBaseClass.PAUSE_LEVEL.NONE);
 		mScene = BootScene.Build();
-		// The UI camera of the game: one world unit per screen pixel (the flick lengths are in these units).
-		SingletonCustom<GlobalCameraManager>.Instance.GetMainCamera().camera.orthographicSize = Screen.height / 2f;
 		EngineLoop.Step(60);
 		BuildScene();
 	}
