@@ -435,7 +435,7 @@ public class Scene_GoEraser : StateBaseClass
             {
                 double best = 0.0;
                 // ★ベストタイム
-                double now = Math.Floor(ToRoundDown(stopWatch.ElapsedTimeSpan.TotalSeconds, 2) * 100) / 100;
+                double now = ToRoundDown(stopWatch.ElapsedTimeSpan.TotalSeconds, 2);
                 best = GameSaveData.GetGoEraserBestTime();
                 // Only a strictly faster time counts, so equalling the best time neither saves nor
                 // submits.
