@@ -196,6 +196,7 @@ public class CustomSelectObjectManager : SingletonCustom<CustomSelectObjectManag
 		this.ShowSelectHightlight();
 		this.ChangeOperationButtonAlpha();
 
+		SingletonCustom<CustomGridManager>.Instance.GetEraserMaxSize();		// centre of the loaded design, as the preview and the save work it out
 		//変更前
 		this.beforeChangeData = CustomDataManager.ConvertCustomEraserData("Eraser", CustomSelectObjectManager.Instance.GetPlacedObjectList(), CustomSelectObjectManager.Instance.GetColorNo(), 0.0f, CustomDataManager.GetSelectEraserNo(), CustomSelectObjectManager.Instance.GetEraserCenterPos().x, CustomSelectObjectManager.Instance.GetEraserCenterPos().z, 1);
 	}

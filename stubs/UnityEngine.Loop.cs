@@ -270,7 +270,8 @@ namespace UnityEngine
 					var m = Find(mb.GetType(), name, value == NoArg ? 0 : 1, false);
 					if (m == null) continue;
 					found = true;
-					try { Invoke(mb, m, value); } catch (Exception e) { EngineLoop.LogException(e); }
+					// A coroutine method receiving a message is started as a coroutine, as Unity does.
+					try { if (Invoke(mb, m, value) is IEnumerator co) Coroutines.Start(mb, co); } catch (Exception e) { EngineLoop.LogException(e); }
 				}
 			if (!found && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + name + " has no receiver!");

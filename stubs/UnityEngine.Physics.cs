@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's physics: rigidbodies and colliders are data holders (no simulation: forces
-// change the velocity, nothing moves by itself), casts and overlap tests hit nothing, and collision/trigger
-// callbacks run only when a test calls them (with a Collision it builds).
+// change the velocity, nothing moves by itself), 3D casts and overlap tests hit nothing, a 2D point test finds a
+// Collider2D by the unit square of its transform, and collision/trigger callbacks run only when a test calls them
+// (with a Collision it builds).
 using System;
 
 namespace UnityEngine
@@ -45,7 +46,15 @@ namespace UnityEngine
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 	}
 	public class MeshCollider : Collider { public bool convex; }
-	public class Collider2D : Behaviour { }
+	public class Collider2D : Behaviour
+	{
+		/// <summary>Its shape: the unit square of its transform (position ± lossyScale / 2 in x and y).</summary>
+		internal bool Holds(Vector2 p)
+		{
+			Vector3 c = transform.position, s = transform.lossyScale;
+			return Mathf.Abs(p.x - c.x) <= Mathf.Abs(s.x) / 2f && Mathf.Abs(p.y - c.y) <= Mathf.Abs(s.y) / 2f;
+		}
+	}
 
 	public struct ContactPoint
 	{
@@ -94,6 +103,11 @@ namespace UnityEngine
 
 	public static class Physics2D
 	{
-		public static Collider2D OverlapPoint(Vector2 point) { return null; }
+		/// <summary>The first live, enabled Collider2D whose shape holds the point.</summary>
+		public static Collider2D OverlapPoint(Vector2 point)
+		{
+			foreach (Collider2D c in Object.FindObjectsOfType(typeof(Collider2D))) if (c.enabled && c.Holds(point)) return c;
+			return null;
+		}
 	}
 }
