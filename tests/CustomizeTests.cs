@@ -15,8 +15,6 @@ public class CustomizeTests
 		NiftyBackend.Reset();
 		StateBaseClass.SetPauseFlg(StateBaseClass.PAUSE_LEVEL.NONE);
 		scene = BootScene.Build();
-		// The UI camera: one world unit per screen pixel.
-		SingletonCustom<GlobalCameraManager>.Instance.GetMainCamera().camera.orthographicSize = Screen.height / 2f;
 		var eraserManager = new GameObject("GlobalEraserManager");
 		eraserManager.SetActive(false);
 		var global = eraserManager.AddComponent<GlobalEraserManager>();
@@ -28,28 +26,30 @@ public class CustomizeTests
 		EngineLoop.PutResource("BaseEraser/CustomEraser", baseEraser);
 		baseEraser.AddComponent<Rigidbody>();
 		baseEraser.AddComponent<MainObjectEraser>();
-		BootScene.Child(baseEraser, "Effect");
-		for (int i = 0; i < 8; ++i)
-			Part(i, i == 3 ? new[] { 0, 0 } : new[] { 0, 1 }, i == 3 ? new[] { 0, -1 } : new[] { 0, 0 }, i == 3 ? 2 : 0);
+		C(baseEraser, "Effect");
+		for (int i = 0; i < 8; ++i) Part(i);
 		EngineLoop.Step(60);
 	}
 
-	static void Part(int no, int[] x, int[] y, int scaleLimit)
+	/// <summary>Part n lies on two cells side by side (the pencil, 3, on two cells up the board and grows by two);
+	/// standing, any part takes one cell.</summary>
+	static void Part(int no)
 	{
+		int scaleLimit = no == 3 ? 2 : 0;
 		var go = new GameObject("CustomObject_" + no);
 		EngineLoop.PutResource("Object/CustomObject_" + no, go);
-		var mesh = BootScene.Child(go, "Mesh");
+		var mesh = C(go, "Mesh");
 		mesh.AddComponent<MeshCollider>();
 		mesh.AddComponent<MeshRenderer>();
-		var frame = BootScene.Child(go, "Frame").AddComponent<CustomFrameScript>();
-		GameObject FrameSprite(string name) { var f = BootScene.Child(frame.gameObject, name); BootScene.Child(f, "Line").AddComponent<tk2dSprite>(); return f; }
+		var frame = C(go, "Frame").AddComponent<CustomFrameScript>();
+		GameObject FrameSprite(string name) { var f = C(frame.gameObject, name); C(f, "Line").AddComponent<tk2dSprite>(); return f; }
 		BootScene.Set(frame, "normalFrame", FrameSprite("Normal"));
 		BootScene.Set(frame, "standFrame_0", FrameSprite("Stand0"));
 		BootScene.Set(frame, "standFrame_1", FrameSprite("Stand1"));
 		BootScene.Set(frame, "scaleFrame", Enumerable.Range(0, scaleLimit + 1).Select(i => FrameSprite("Scale" + i)).ToArray());
 		var part = go.AddComponent<CustomObject>();
 		var set = new Dictionary<string, object> {
-			{ "objectElementX", x }, { "objectElementY", y }, { "standObjectElementX_0", new[] { 0 } }, { "standObjectElementY_0", new[] { 0 } },
+			{ "objectElementX", no == 3 ? new[] { 0, 0 } : new[] { 0, 1 } }, { "objectElementY", no == 3 ? new[] { 0, -1 } : new[] { 0, 0 } }, { "standObjectElementX_0", new[] { 0 } }, { "standObjectElementY_0", new[] { 0 } },
 			{ "standObjectElementX_1", new[] { 0 } }, { "standObjectElementY_1", new[] { 0 } }, { "scaleFlg", scaleLimit > 0 }, { "scaleLimit", scaleLimit },
 			{ "elementNum", new Vector3(0f, 0f, 2f) }, { "scaleRatio", Vector3.one }, { "frameObject", frame },
 			{ "changeColorMaterial", Enumerable.Range(0, 4).Select(i => new Material { name = "Color" + i }).ToArray() },
@@ -181,11 +181,12 @@ public class CustomizeTests
 	static CustomSelectObjectManager Editor { get { return SingletonCustom<CustomSelectObjectManager>.Instance; } }
 	static CustomGridManager Grid { get { return SingletonCustom<CustomGridManager>.Instance; } }
 
-	static void OpenEditor(int slot = 0)
+	/// <summary>The editor on slot 0, for a player who has seen its help.</summary>
+	static void OpenEditor()
 	{
 		BuildEditScene();
 		PlayerPrefs.SetInt("PREF_CUSTOM_HELP", 1);
-		CustomDataManager.SetSelectEraserNo(CustomDataManager.ERASER_FIRST_NO + slot);
+		CustomDataManager.SetSelectEraserNo(CustomDataManager.ERASER_FIRST_NO);
 		scene.NextScene(SceneManager.SCENE_TYPE.CUSTOMIZE);
 		EngineLoop.Step(120);
 	}
@@ -414,6 +415,7 @@ public class CustomizeTests
 		// The registered design is shown built and open; slot 0 is always open, slot 2 locked.
 		Assert.Equal(2, page.mPuckButton[1].GetComponentsInChildren<CustomObject>().Length);
 		Assert.Equal(new[] { false, false, true }, page.mPuckButton.Take(3).Select(b => b.transform.Find("Lock").gameObject.activeSelf));
+		// Chosen, it is the eraser the match builds from its data (numbers from ERASER_FIRST_NO are custom).
 		page.mPuckButton[1].GetComponent<tk2dButton>().Click();
 		Assert.Equal(10001, PuckStatusManager.GetUsePuckNo());
 		Assert.Equal(2, select.mSelectPuckManager.mSelectEraserAnchor.GetComponentsInChildren<CustomObject>().Length);
@@ -433,7 +435,7 @@ public class CustomizeTests
 
 		int[] parts = { 1, 1, 1, 0, 0, 0, 2, 2, 2, 2, 5, 5, 6, 6, 7, 7 };
 		for (int i = 0; i < parts.Length; ++i) Place(parts[i], 0, i + 1);
-		// The third ruler 1 is refused without a word; the sixteenth part with the full-board dialog.
+		// The third big eraser (part 1, two at most) is refused without a word; the sixteenth part with the full-board dialog.
 		Assert.Equal("................/", Rows(3, 3));
 		Assert.Equal(2, Editor.GetPlacedObjectNum(1));
 		Assert.Equal(15, Editor.GetTotalPlacedObjectNum());
@@ -479,8 +481,6 @@ public class CustomizeTests
 		Click("Rot");
 		string edited = Rows(0, 15);
 		Edit.SaveEditData();
-		scene.NextScene(SceneManager.SCENE_TYPE.TITLE);
-		EngineLoop.Step(120);
 		OpenEditor();
 		Assert.Equal(edited, Rows(0, 15));
 		Assert.Equal(new[] { 1, 0, 1 }, Editor.GetPlacedObjectList().Select(o => o.GetRotNo()));
