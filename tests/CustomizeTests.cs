@@ -4,8 +4,10 @@ using UnityEngine;
 using Xunit;
 
 // Build your own eraser: the slot list, the editor's grid, saving and the use of a registered design.
-public class CustomizeTests
+public class CustomizeTests : System.IDisposable
 {
+	public void Dispose() { Assert.Equal("", string.Join("\n", EngineLoop.Log.Where(l => l.StartsWith("Exception")))); }
+
 	static SceneManager scene;
 
 	public CustomizeTests()
@@ -402,6 +404,7 @@ public class CustomizeTests
 		select.mScrollManager = new[] { scroll };
 		select.mSelectPuckManager = C(root, "SelectPuck").AddComponent<SelectPuckManager>();
 		select.mSelectPuckManager.mSelectEraserAnchor = C(select.mSelectPuckManager.gameObject, "Anchor");
+		select.mSelectPuckManager.mSceneEraserSelect = select;
 		select.mSelectPlayerNumManager = C(root, "PlayerNum").AddComponent<SelectPlayerNumManager>();
 		BootScene.Set(select.mSelectPlayerNumManager, "mButtonList", new tk2dButton[0]);
 		select.mSelectObjectNumManager = C(root, "ObjectNum").AddComponent<SelectObjectNumManager>();
