@@ -61,7 +61,7 @@ namespace UnityEngine
 			while (Time.timeD + Eps < target && !(Time.timeScale <= 0f && Time.unscaledD + Eps >= realEnd)) Step();
 		}
 
-		/// <summary>Forgets every object (no callbacks), time, invokes, coroutines, input, resources and the log.</summary>
+		/// <summary>Forgets every object (no callbacks), time, invokes, coroutines, input, resources and the log; Random starts from seed 0.</summary>
 		public static void Reset()
 		{
 			foreach (var go in objects) { go.destroyed = true; foreach (var c in go.comps) c.destroyed = true; }
@@ -72,6 +72,7 @@ namespace UnityEngine
 			EngineInput.Clear();
 			Resources.ClearCache();
 			Physics.gravity = new Vector3(0f, -9.81f, 0f);
+			Random.seed = 0;
 		}
 
 		/// <summary>The asset that Resources.Load(path) returns; a GameObject put here becomes a prefab (out of the scene).</summary>
