@@ -100,7 +100,7 @@ namespace UnityEngine
 		/// <summary>The first live, enabled Collider2D whose shape holds the point.</summary>
 		public static Collider2D OverlapPoint(Vector2 point)
 		{
-			foreach (Collider2D c in Object.FindObjectsOfType(typeof(Collider2D))) if (c.enabled && c.Holds(point)) return c;
+			foreach (Collider2D c in Object.FindObjectsOfType<Collider2D>()) if (c.enabled && c.Holds(point)) return c;
 			return null;
 		}
 	}
