@@ -26,7 +26,8 @@ namespace UnityEngine
 		/// <summary>Also write log lines to the console.</summary>
 		public static bool EchoLog;
 
-		/// <summary>One frame.</summary>
+		/// <summary>One frame: pending Starts, FixedUpdate, Update, due Invokes, coroutines, LateUpdate,
+		/// end-of-frame coroutines, then due destroys.</summary>
 		public static void Step()
 		{
 			Time.Advance();
@@ -61,7 +62,7 @@ namespace UnityEngine
 			while (Time.timeD + Eps < target && !(Time.timeScale <= 0f && Time.unscaledD + Eps >= realEnd)) Step();
 		}
 
-		/// <summary>Forgets every object (no callbacks), time, invokes, coroutines, input, resources and the log.</summary>
+		/// <summary>Forgets every object (no callbacks), time, invokes, coroutines, input, resources and the log; Random starts from seed 0.</summary>
 		public static void Reset()
 		{
 			foreach (var go in objects) { go.destroyed = true; foreach (var c in go.comps) c.destroyed = true; }
@@ -72,6 +73,7 @@ namespace UnityEngine
 			EngineInput.Clear();
 			Resources.ClearCache();
 			Physics.gravity = new Vector3(0f, -9.81f, 0f);
+			Random.seed = 0;
 		}
 
 		/// <summary>The asset that Resources.Load(path) returns; a GameObject put here becomes a prefab (out of the scene).</summary>
@@ -204,11 +206,11 @@ namespace UnityEngine
 			c.destroyed = true;
 		}
 
-		// ---- Invoke / InvokeRepeating ----
-		sealed class Invocation { public MonoBehaviour mb; public string name; public double due; public float rate; public bool gone; }
-		internal static void AddInvoke(MonoBehaviour mb, string name, float time, float rate)
+		// ---- Invoke ----
+		sealed class Invocation { public MonoBehaviour mb; public string name; public double due; public bool gone; }
+		internal static void AddInvoke(MonoBehaviour mb, string name, float time)
 		{
-			invokes.Add(new Invocation { mb = mb, name = name, due = Time.timeD + time, rate = rate });
+			invokes.Add(new Invocation { mb = mb, name = name, due = Time.timeD + time });
 		}
 		internal static void CancelInvoke(MonoBehaviour mb, string name)
 		{
@@ -222,7 +224,7 @@ namespace UnityEngine
 				if (i.gone) continue;
 				if (i.mb.destroyed) { i.gone = true; continue; }
 				if (Time.timeD + Eps < i.due) continue;
-				if (i.rate > 0f) i.due += i.rate; else i.gone = true;
+				i.gone = true;
 				if (Messages.Find(i.mb.GetType(), i.name, 0, true) == null) Debug.LogError("Trying to Invoke method: " + i.mb.GetType().Name + "." + i.name + " couldn't be called.");
 				else Call(i.mb, i.name);
 			}
@@ -270,7 +272,8 @@ namespace UnityEngine
 					var m = Find(mb.GetType(), name, value == NoArg ? 0 : 1, false);
 					if (m == null) continue;
 					found = true;
-					try { Invoke(mb, m, value); } catch (Exception e) { EngineLoop.LogException(e); }
+					// A coroutine method receiving a message is started as a coroutine, as Unity does.
+					try { if (Invoke(mb, m, value) is IEnumerator co) Coroutines.Start(mb, co); } catch (Exception e) { EngineLoop.LogException(e); }
 				}
 			if (!found && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + name + " has no receiver!");
@@ -358,7 +361,7 @@ namespace UnityEngine
 	/// <summary>Instantiate: copies a GameObject tree with its components' serialized fields, as Unity does.</summary>
 	static class Cloner
 	{
-		internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
+		internal static Object Clone(Object original, Vector3? pos, Quaternion? rot)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -371,8 +374,7 @@ namespace UnityEngine
 			copy.name = srcGo.name + "(Clone)";
 			var t = copy.transform;
 			var st = srcGo.transform;
-			if (parent != null) t.SetParent(parent, false);
-			else if (st.parent != null) { t.position = st.position; t.rotation = st.rotation; }
+			if (st.parent != null) { t.position = st.position; t.rotation = st.rotation; }
 			if (pos.HasValue) { t.position = pos.Value; t.rotation = rot.Value; }
 			if (copy.Live) EngineLoop.ActivityChanged(copy, false);
 			return (Object)map[original];
@@ -426,6 +428,7 @@ namespace UnityEngine
 			if (v is Object o) { if (map.TryGetValue(o, out var m)) result = m; return true; }
 			if (depth > 7) return false;
 			var type = v.GetType();
+			if (v is Events.UnityEventBase) { result = Activator.CreateInstance(type, true); return true; }   // listeners added at run time stay behind
 			if (v is Array a && a.Rank == 1)
 			{
 				var na = Array.CreateInstance(type.GetElementType(), a.Length);
@@ -441,7 +444,7 @@ namespace UnityEngine
 			}
 			if (type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type) && !(v is IDictionary) && !(v is ICollection))
 			{
-				var n = RuntimeHelpers.GetUninitializedObject(type);
+				var n = type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : RuntimeHelpers.GetUninitializedObject(type);
 				CopyFields(v, n, type, map, depth + 1);
 				result = n; return true;
 			}
