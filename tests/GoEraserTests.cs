@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
@@ -6,9 +7,11 @@ using Xunit;
 
 // Time-attack mode: the course, the run, the result and its ranking; the scene as its prefab holds it, entered
 // from the boot scene.
-public class GoEraserTests
+public class GoEraserTests : IDisposable
 {
 	readonly SceneManager mScene;
+
+	public void Dispose() { Assert.Equal("", string.Join("\n", EngineLoop.Log.Where(l => l.StartsWith("Exception")))); }
 
 	public GoEraserTests()
 	{
@@ -177,7 +180,7 @@ public class GoEraserTests
 		var items = list.AddComponent<Ranking_ItemManager>();
 		BootScene.Set(items, "scrollRect", panel.AddComponent<ScrollRect>());
 		BootScene.Set(items, "mInfiniteScroll", scroll);
-		Sprite sprite = Sprite.Create(null, new Rect(), Vector2.zero);
+		var sprite = new Sprite();
 		BootScene.Set(items, "mMyRankBandTex", new[] { sprite });
 		BootScene.Set(items, "myRankText", Add<Text>(panel, "MyRank"));
 		BootScene.Set(items, "crownSprite", new[] { sprite, sprite, sprite });
@@ -394,6 +397,7 @@ public class GoEraserTests
 		Assert.NotNull(Find("ClearReward"));
 		Result.ClickRewardCloseButton();
 		Assert.Null(Find("ClearReward"));
+		Result.ClickTwitterButton();
 		Result.ClickLineButton();
 		Assert.Contains(EngineLoop.Log, l => l.StartsWith("Application.OpenURL: http://line.naver.jp/R/msg/text/?"));
 
