@@ -9,7 +9,8 @@ using Xunit;
 // Stands in for a scene's inspector. Every unset inspector field of the components under a root whose type `own`
 // picks gets its object: one of the scene's listed components when the field's type is one of theirs, else a new
 // child object (an own type is wired the same way; the game's other types are left unset); arrays get `count`
-// elements. A type that `prefab` picks is made as a prefab of its own, out of the scene.
+// elements (a 2D Toolkit controller gets its sprite). A type that `prefab` picks is made as a prefab of its own, out
+// of the scene.
 static class SceneWire
 {
 	static readonly Assembly Game = typeof(SceneManager).Assembly;
@@ -53,6 +54,8 @@ static class SceneWire
 		if (prefab(t)) EngineLoop.PutResource("prefab/" + name, go);
 		else go.transform.parent = owner.transform;
 		if (t == typeof(GameObject)) return go;
+		if (typeof(tk2dSpriteController).IsAssignableFrom(t)) go.AddComponent<tk2dSprite>();
+		if (t == typeof(tk2dButtonController)) go.AddComponent<tk2dButton>();
 		Component made = go.AddComponent(t);
 		if (own(t)) queue.Enqueue(made);
 		return made;
@@ -155,7 +158,7 @@ public class OnlineTests : IDisposable
 	}
 
 	// A signed-up user on the server (someone else unless `mine`: then this device's own).
-	static string User(string name, int win = 0, int lose = 0, int address = 0, int club = 0, int subject = 0, bool mine = false)
+	public static string User(string name, int win = 0, int lose = 0, int address = 0, int club = 0, int subject = 0, bool mine = false)
 	{
 		var rec = new NiftyRecord();
 		rec["userName"] = name; rec["kindEraser"] = 0; rec["differentColor"] = 0; rec["gender"] = 0; rec["age"] = 14;
