@@ -60,15 +60,14 @@ namespace UnityEngine
 			return null;
 		}
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object[] FindObjectsOfType(Type type)
+		public static T[] FindObjectsOfType<T>() where T : Object
 		{
-			var r = new List<Object>();
+			var r = new List<T>();
 			foreach (var go in EngineLoop.SceneObjects())
 				foreach (var c in go.comps)
-					if (type.IsInstanceOfType(c) && !c.destroyed) r.Add(c);
+					if (c is T t && !c.destroyed) r.Add(t);
 			return r.ToArray();
 		}
-		public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
 	}
 
 	public sealed class GameObject : Object

@@ -74,7 +74,6 @@ namespace UnityEngine
 		public static void DeleteAll() { store = new Store(); }
 		public static void Save()
 		{
-			Directory.CreateDirectory(Application.persistentDataPath);
 			File.WriteAllText(FilePath, JsonSerializer.Serialize(S));
 		}
 		static void Remove(string key) { S.ints.Remove(key); S.floats.Remove(key); S.strings.Remove(key); }
@@ -128,14 +127,19 @@ namespace UnityEngine
 		public static SystemLanguage systemLanguage = SystemLanguage.Japanese;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static int targetFrameRate = -1;
+		/// <summary>ENGINE_DATA_PATH, else a folder under the user's local data; it exists once asked for, as on a device.</summary>
 		public static string persistentDataPath
 		{
 			get
 			{
-				var env = Environment.GetEnvironmentVariable("ENGINE_DATA_PATH");
-				if (!string.IsNullOrEmpty(env)) return env;
-				var home = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-				return Path.Combine(string.IsNullOrEmpty(home) ? Path.GetTempPath() : home, "engine-standin");
+				var path = Environment.GetEnvironmentVariable("ENGINE_DATA_PATH");
+				if (string.IsNullOrEmpty(path))
+				{
+					var home = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+					path = Path.Combine(string.IsNullOrEmpty(home) ? Path.GetTempPath() : home, "engine-standin");
+				}
+				Directory.CreateDirectory(path);
+				return path;
 			}
 		}
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
