@@ -21,7 +21,7 @@ namespace UnityEngine
 		static readonly List<string> log = new List<string>();
 		const double Eps = 1e-6;
 
-		/// <summary>Every Debug.Log/LogWarning/LogError line and caught exception, in order.</summary>
+		/// <summary>Every Debug.Log/LogError line ("Error: ..."), engine message and caught exception ("Exception: ..."), in order.</summary>
 		public static IReadOnlyList<string> Log { get { return log; } }
 		/// <summary>Also write log lines to the console.</summary>
 		public static bool EchoLog;
