@@ -189,6 +189,7 @@ public class AdManager : MonoBehaviour
 
     private BannerView adMobBannerView;
     private bool isShowAdMobBannerViewBottom = false;
+    private bool isHideAdMobBannerAfterLoad = false;
     // バナーのUNIT_ID
     public string FDP_UNIT_ID_ANDROID;
     public string FDP_UNIT_ID_IOS;
@@ -810,6 +811,16 @@ public class AdManager : MonoBehaviour
         {
             string unitId = FDP_UNIT_ID_ANDROID;
             adMobBannerView = new BannerView(unitId, AdSize.Banner, AdPosition.Bottom);
+            adMobBannerView.OnAdLoaded += (object sender, EventArgs args) =>
+            {
+                // A load requested by HideAdMobBanner shows the view again, so keep it hidden
+                // until ShowAdMobBanner.
+                if (isHideAdMobBannerAfterLoad && !isShowAdMobBannerViewBottom)
+                {
+                    adMobBannerView.Hide();
+                }
+                isHideAdMobBannerAfterLoad = false;
+            };
         }
 
         // Create an empty ad request.
@@ -843,6 +854,7 @@ public class AdManager : MonoBehaviour
         {
             adMobBannerView.Hide();
             isShowAdMobBannerViewBottom = false;
+            isHideAdMobBannerAfterLoad = true;
             // The same view is reused with a new request so the next show has a fresh ad.
             AdMobRequestBanner();
         }
