@@ -6,7 +6,7 @@ public class CenterOfMass_Change : MonoBehaviour {
 
 	void Awake()
 	{
-		// Set once on Awake from the world-space offset between this object and mCenterObj.
-		GetComponent<Rigidbody>().centerOfMass = transform.position - mCenterObj.position;
+		// Set once on Awake from mCenterObj's position expressed in this object's local space.
+		GetComponent<Rigidbody>().centerOfMass = transform.InverseTransformPoint(mCenterObj.position);
 	}
 }
