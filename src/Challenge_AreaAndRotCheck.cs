@@ -28,8 +28,7 @@ public class Challenge_AreaAndRotCheck : MonoBehaviour {
 			if(CHECK_ROT_X)
 			{
 				Vector3 vx = other.transform.parent.GetNegativeNumberRotation();
-				// Every axis uses CHECK_ROT_RANGE.x as its first bound.
-				if(!CalcManager.ChackRange(vx.x,CHECK_ROT_RANGE.x,CHECK_ROT_RANGE.x))
+				if(!CalcManager.ChackRange(vx.x,CHECK_ROT.x,CHECK_ROT_RANGE.x))
 				{
 					return;
 				}
@@ -37,14 +36,14 @@ public class Challenge_AreaAndRotCheck : MonoBehaviour {
 			if(CHECK_ROT_Y)
 			{
 				Vector3 vy = other.transform.parent.GetNegativeNumberRotation();
-				if(!CalcManager.ChackRange(vy.y,CHECK_ROT_RANGE.x,CHECK_ROT_RANGE.y))
+				if(!CalcManager.ChackRange(vy.y,CHECK_ROT.y,CHECK_ROT_RANGE.y))
 				{
 					return;
 				}
 			}
 			if(CHECK_ROT_Z)
 			{
-				if(!CalcManager.ChackRange(other.transform.parent.GetNegativeNumberRotation().z,CHECK_ROT_RANGE.x,CHECK_ROT_RANGE.z))
+				if(!CalcManager.ChackRange(other.transform.parent.GetNegativeNumberRotation().z,CHECK_ROT.z,CHECK_ROT_RANGE.z))
 				{
 					return;
 				}
