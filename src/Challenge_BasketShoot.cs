@@ -38,11 +38,6 @@ public class Challenge_BasketShoot : MonoBehaviour {
 				}
 				mObj[ii].transform.parent = this.transform;
 			}
-			if(mObj[ii].transform.parent.rigidbody)
-			{
-				Destroy(mObj[ii].transform.parent.rigidbody);
-			}
-			mObj[ii].transform.parent = this.transform;
 		}
 
 		//プレイヤーが停止した
@@ -67,6 +62,7 @@ public class Challenge_BasketShoot : MonoBehaviour {
 		if(other.transform.parent == null)
 		{
 			Debug.Log("Parent Null : " + other.name);
+			return;
 		}
 		if(CheckHitObj(other.gameObject) && other.transform.parent.tag != Challenge_Data.TAG_PLAYER)
 		{
