@@ -102,6 +102,9 @@ public class Challenge_CustomizeBattle : MonoBehaviour {
 			// The shot flag keeps the velocity from being set again every frame while the enemy is
 			// still moving.
 			if( mShotFlg == false ) {
+				while( mEnemy[ mEnemyMoveNo ].IsDrop() ) {
+					mEnemyMoveNo = ( mEnemyMoveNo + 1 ) % mEnemy.Length;
+				}
 				Debug.Log( "弾く" );
 				//距離計算
 				CalcManager.mCalcFloat = mEnemy[ mEnemyMoveNo ].GetShootPower() / 17.0f;
