@@ -270,6 +270,7 @@ public class Challenge_Enemy : StateBaseClass {
 
 	// 切り替え初期化
 	private void StateChangeTurnInit() {
+		mChangeTurnFlg = true;
 
 		Debug.Log ("My ChangeTurn");
 	}
