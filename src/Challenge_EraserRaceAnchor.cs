@@ -10,7 +10,11 @@ public class Challenge_EraserRaceAnchor : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		// The flags are cleared every frame and set again by OnTriggerStay, so they only show the
+	}
+
+	// FixedUpdate is called once per physics step, before the trigger callbacks
+	void FixedUpdate () {
+		// The flags are cleared every physics step and set again by OnTriggerStay, so they only show the
 		// contact from the most recent physics step.
 		mStayFlg = false;
 		mStayObj = null;
