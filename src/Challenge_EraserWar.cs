@@ -90,6 +90,9 @@ public class Challenge_EraserWar : MonoBehaviour {
 				
 				mAtaackInterval[i,j] -= Time.deltaTime;
 				if(mAtaackInterval[i,j] <= 0.0f){
+					if(mBattleEraserList[i].mEraser[mAtaackEraserNo[i]].IsDrop() == true){
+						mAtaackEraserNo[i] = j;
+					}
 					///////////// 発射処理
 					// 弾速
 					CalcManager.mCalcFloat = mBattleEraserList[i].mEraser[mAtaackEraserNo[i]].GetShootPower () / 17.0f;
