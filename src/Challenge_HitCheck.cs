@@ -166,7 +166,7 @@ public class Challenge_HitCheck : MonoBehaviour
 			{
 				// Colours are restored only if a hit actually changed them, since defColor is
 				// captured on the hit.
-				if (IS_HIT_CHANGE_COLOR && isHit)
+				if (IS_HIT_CHANGE_COLOR && hitCnt > 0)
 				{
 					if (changeColorObj != null)
 					{
@@ -270,8 +270,10 @@ public class Challenge_HitCheck : MonoBehaviour
 			)
 		{
 			//	プレイヤー番号が判定プレイヤー番号か確認
-			if ((CHECK_PLAYER_NO == -1) ||
-				(CHECK_PLAYER_NO == SingletonCustom<Challenge_PlayerManager>.Instance.GetMyEraser(_col.gameObject).GetPlayerNo()))
+			if (((CHECK_PLAYER_NO == -1) ||
+				(CHECK_PLAYER_NO == SingletonCustom<Challenge_PlayerManager>.Instance.GetMyEraser(_col.gameObject).GetPlayerNo())) &&
+				((IS_CHECK_NOW_TURN == false) ||
+				(SingletonCustom<Challenge_PlayerManager>.Instance.GetTurnNo() == SingletonCustom<Challenge_PlayerManager>.Instance.GetMyEraser(_col.gameObject).GetPlayerNo())))
 			{
 				//	値を進める
 				AddHitCount(SingletonCustom<Challenge_PlayerManager>.Instance.GetMyEraser(_col.gameObject).gameObject);
@@ -313,8 +315,10 @@ public class Challenge_HitCheck : MonoBehaviour
 			)
 		{
 			//	プレイヤー番号が判定プレイヤー番号か確認
-			if ((CHECK_PLAYER_NO == -1) ||
-				(CHECK_PLAYER_NO == SingletonCustom<Challenge_PlayerManager>.Instance.GetMyEraser(_col.gameObject).GetPlayerNo()))
+			if (((CHECK_PLAYER_NO == -1) ||
+				(CHECK_PLAYER_NO == SingletonCustom<Challenge_PlayerManager>.Instance.GetMyEraser(_col.gameObject).GetPlayerNo())) &&
+				((IS_CHECK_NOW_TURN == false) ||
+				(SingletonCustom<Challenge_PlayerManager>.Instance.GetTurnNo() == SingletonCustom<Challenge_PlayerManager>.Instance.GetMyEraser(_col.gameObject).GetPlayerNo())))
 			{
 				//	値を進める
 				AddHitCount(SingletonCustom<Challenge_PlayerManager>.Instance.GetMyEraser(_col.gameObject).gameObject);
@@ -361,8 +365,10 @@ public class Challenge_HitCheck : MonoBehaviour
 			)
 		{
 			//	プレイヤー番号が判定プレイヤー番号か確認
-			if ((CHECK_PLAYER_NO == -1) ||
-				(CHECK_PLAYER_NO == SingletonCustom<Challenge_PlayerManager>.Instance.GetMyEraser(_col.gameObject).GetPlayerNo()))
+			if (((CHECK_PLAYER_NO == -1) ||
+				(CHECK_PLAYER_NO == SingletonCustom<Challenge_PlayerManager>.Instance.GetMyEraser(_col.gameObject).GetPlayerNo())) &&
+				((IS_CHECK_NOW_TURN == false) ||
+				(SingletonCustom<Challenge_PlayerManager>.Instance.GetTurnNo() == SingletonCustom<Challenge_PlayerManager>.Instance.GetMyEraser(_col.gameObject).GetPlayerNo())))
 			{
 				//	値を進める
 				AddHitCount(SingletonCustom<Challenge_PlayerManager>.Instance.GetMyEraser(_col.gameObject).gameObject);
