@@ -104,9 +104,9 @@ public class Challenge_ObjMove : MonoBehaviour
 				if(LOOK_AT_TARGET_ROT_ONLY) {
 					if(rotObj != null) {
 						if(lookRotSpeed > 0.0f) {
-	                        // This slerps from this transform's rotation, not from rotObj's, so
-	                        // the result does not build up on rotObj from frame to frame.
-	                        rotObj.transform.rotation	= Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(new Vector3(moveDir.x, 0, moveDir.z)), lookRotSpeed);
+	                        // This slerps from rotObj's own rotation, so the turn builds up on
+	                        // rotObj from frame to frame.
+	                        rotObj.transform.rotation	= Quaternion.Slerp(rotObj.transform.rotation, Quaternion.LookRotation(new Vector3(moveDir.x, 0, moveDir.z)), lookRotSpeed);
 						} else {
 	                        rotObj.transform.LookAt(rotObj.transform.position + moveDir);
 						}
