@@ -161,9 +161,9 @@ public class Challenge_StageManager : SingletonCustom<Challenge_StageManager> {
 		                                                               playerTurnOrder[0]);
 
 		for(int i = 0; i < players.Length; i++){
-			// Indexes anchors by player number even when anchors were shuffled, and is not
-			// clamped, so it needs at least as many anchors as players.
-			players[i].SetCreateAnchor(new GameObject[]{mPartyModeStage.playerAnchor[i]});
+			// Uses the same anchor the player was placed on, clamped like the placement above.
+			int anchorNo = mPartyModeStage.isRandomPlayerAnchor ? System.Array.IndexOf(playerTurnOrder, i) : i;
+			players[i].SetCreateAnchor(new GameObject[]{mPartyModeStage.playerAnchor[Mathf.Min(anchorNo, mPartyModeStage.playerAnchor.Length - 1)]});
 		}
 	}
 
