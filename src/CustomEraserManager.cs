@@ -135,7 +135,28 @@ public class CustomEraserManager : SingletonCustom<CustomEraserManager> {
 					obj.ScalingObject(true);
 				}
 				obj.SetScaleNo(_scaleNo);		//	オブジェクトのスケールのナンバーを保存
-				obj.GetElement(out h,out v);	//	拡縮変更後のをもう一回取得
+				if(_standNo == 0){
+					obj.GetElement(out h,out v);	//	拡縮変更後のをもう一回取得
+				}
+				else{
+					obj.GetElement(out h,out v, (CustomObject.STAND_TYPE)_standNo);
+				}
+				if(_reverseNo == 1){
+					switch(_rotNo){
+						case 0:
+						case 2:
+								for(int i=1; i<h.Length; i++){
+									h[i] *= -1;
+								}
+							break;
+						case 1:
+						case 3:
+								for(int i=1; i<v.Length; i++){
+									v[i] *= -1;
+								}
+							break;
+					}
+				}
 				SingletonCustom<CustomGridManager>.Instance.SetGridInfo(h,v,_objNo,tempGridNo,obj.GetCreateObjNo());
 			}
 			
