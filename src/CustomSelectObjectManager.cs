@@ -348,6 +348,7 @@ public class CustomSelectObjectManager : SingletonCustom<CustomSelectObjectManag
 			}
 		}else if(SingletonCustom<TouchManager>.Instance.CheckTouchFlg(TouchManager.TOUCH_TYPE.UP, 0)) {
 			this.touchMoveMoment = false;
+			this.touchInGridObjFlg = false;
 			
 			// Only a drag in progress is resolved on release. A plain tap leaves everything as it
 			// was.
