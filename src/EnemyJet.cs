@@ -55,10 +55,11 @@ public class EnemyJet : MonoBehaviour {
 			this.gameObject.AddComponent<Rigidbody> ();
             if (changeParentSwitch)
             {
-                // Moving children to the new parent while looping over this.transform changes the
-                // list being looped over.
-                foreach (Transform child in this.transform)
+                // Children are taken from the end, since moving one to the new parent takes it out
+                // of this.transform.
+                for (int i = this.transform.childCount - 1; i >= 0; i--)
                 {
+                    Transform child = this.transform.GetChild(i);
                     child.transform.parent = parentObj.transform;
                     child.gameObject.AddComponent<Rigidbody>();
                 }
