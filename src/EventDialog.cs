@@ -12,6 +12,8 @@ public class EventDialog : MonoBehaviour
 
 	private System.Action OnHideComp;
 
+	private bool isHiding;
+
 	/// <summary>
 	/// The callback is kept until the hide animation ends and is replaced by each Show call.
 	/// </summary>
@@ -36,6 +38,10 @@ public class EventDialog : MonoBehaviour
 
 	public void Hide ()
 	{
+		if (isHiding) {
+			return;
+		}
+		isHiding = true;
 		iTween.ScaleTo (dialog, iTween.Hash (
 			iTween.PARAM_LIST.X, 0f,
 			iTween.PARAM_LIST.Y, 0f,
@@ -51,6 +57,7 @@ public class EventDialog : MonoBehaviour
 	public IEnumerator _HideComp (float _waitTIme)
 	{
 		yield return new WaitForSeconds (_waitTIme);
+		isHiding = false;
 		dialog.SetActive (false);
 		back.SetActive (false);
 
@@ -65,6 +72,7 @@ public class EventDialog : MonoBehaviour
 	/// </summary>
 	public void OnDisable ()
 	{
+		isHiding = false;
 		dialog.SetActive (false);
 		back.SetActive (false);
 	}
