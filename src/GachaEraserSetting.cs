@@ -32,7 +32,7 @@ public class GachaEraserSetting
 		62, 63, 64, 65, 74, 75, 76, 77, 78, 79, 80, 81, 82, 83, 84, 85, 86, 87, 88, 89,
 		90, 91, 92, 93, 94, 95, 96, 97, 98, 99, 100, 101, 102, 103, 104, 105, 106, 117, 118, 119,
 		120, 123, 124, 125, 126, 127, 131, 132, 133, 134, 137, 138, 142, 143, 144, 145, 146, 147, 148, 149,
-		150, 151, 155, 156, 160, 161, 164, 166, 170,
+		150, 151, 155, 156, 160, 161, 166, 170,
 	};
 	public static int[] DELUXE_ERASER_NUM = new int[]{
 		48, 49, 50, 51, 52, 53, 54, 55, 56, 57, 66, 67, 68, 69, 70, 71, 72, 73, 107, 108,
@@ -44,7 +44,7 @@ public class GachaEraserSetting
 
 	/// <summary>
 	/// Rows 0 up to the highest number in the lists. A number in no list (the side-story erasers
-	/// 42 to 47, never drawn) or in two (164) is filed under Special.
+	/// 42 to 47, never drawn) is filed under Special.
 	/// </summary>
 	private static EraserData[] CreateEraserTable()
 	{
@@ -59,7 +59,7 @@ public class GachaEraserSetting
 			string folder = "Special";
 			if( System.Array.IndexOf( NORMAL_ERASER_NUM, i ) >= 0 ){
 				folder = "Normal";
-			}else if( System.Array.IndexOf( DELUXE_ERASER_NUM, i ) >= 0 && System.Array.IndexOf( SPECIAL_ERASER_NUM, i ) < 0 ){
+			}else if( System.Array.IndexOf( DELUXE_ERASER_NUM, i ) >= 0 ){
 				folder = "Deluxe";
 			}
 			table[i] = new EraserData();

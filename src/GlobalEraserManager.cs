@@ -177,7 +177,6 @@ public class GlobalEraserManager : SingletonCustom<GlobalEraserManager> {
 		160,
 		161,
 		
-		164,
 		166,
 		170,
 		
