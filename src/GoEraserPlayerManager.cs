@@ -220,7 +220,7 @@ public class GoEraserPlayerManager : SingletonCustom<GoEraserPlayerManager> {
         }
 
 
-        mGameClearFlg = true;
+        mGameClearFlg = mGoalFlg;
 
 	    // The goal block comes before the end check so the celebration keeps running every frame
 	    // after mGameEndFlg is set at the goal.
