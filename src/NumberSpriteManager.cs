@@ -213,7 +213,7 @@ public class NumberSpriteManager : MonoBehaviour
 														return transform.position;
 												} else {
 														//仮に1つ目のオブジェクトを数値を設定したオブジェクトまでの距離の半分の位置
-														return mSprite [0].transform.position - ((mSprite [0].transform.position - mSprite [i].transform.position) / 2.0f);
+														return mSprite [0].transform.position - ((mSprite [0].transform.position - mSprite [i - 1].transform.position) / 2.0f);
 												}
 										} else {
 												if (i == mSprite.Length - 1) {
