@@ -104,9 +104,8 @@ public class OnlineProfileUser : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         workName = textName.text;
-        // Parsed every frame; int.Parse throws if the age field is empty or not a number, which is
-        // why Init writes "0" rather than an empty string.
-        workAge = int.Parse (textAge.text);
+        // Parsed every frame; an empty or non-numeric age field reads as 0.
+        int.TryParse (textAge.text, out workAge);
 
         // Shared cooldown so the button sound plays at most once per 0.2s when lists close.
         if (seInterval > 0) {
@@ -209,7 +208,7 @@ public class OnlineProfileUser : MonoBehaviour {
             gender = 1;
         }
 
-        age = int.Parse(textAge.text);
+        int.TryParse(textAge.text, out age);
 
         sceneOnline.myData.name = name;
         sceneOnline.myData.gender = gender;
