@@ -79,12 +79,12 @@ public class OnlineRankingUser : MonoBehaviour
 		showOkFlg = false;
 		// If any of the three title indices is out of range, all three are reset together: the
 		// main title is derived from the win count and the others set to 0.
-		if(OnlineUserData.AchiveList.Length <= user.achieve1){
+		if(OnlineUserData.AchiveList.GetLength(0) <= user.achieve1){
 			user.achieve1 = OnlineUserData.CheckDefaultAchieveWinNum(user.battleWin);
 			user.achieve2 = 0;
 			user.achieveLink = 0;
 		}
-		if(OnlineUserData.AchiveList.Length <= user.achieve2){
+		if(OnlineUserData.AchiveList.GetLength(0) <= user.achieve2){
 			user.achieve1 = OnlineUserData.CheckDefaultAchieveWinNum(user.battleWin);
 			user.achieve2 = 0;
 			user.achieveLink = 0;
