@@ -173,12 +173,13 @@ public class PartyBattle_Result : MonoBehaviour
 		}
 
 		// Layout index is player count minus 2, so case 0 is two players and case 2 is four. Three
-		// players gets no animation and leaves closeTime at zero.
+		// players uses the same ranked reveal as four.
 		switch (GetResultAnchorNo ()) {
 		case 0:
 			ShowResultTwo ();
 			break;
 		case 1:
+			ShowResultFour ();
 			break;
 		case 2:
 			ShowResultFour ();
