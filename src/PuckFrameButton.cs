@@ -85,7 +85,10 @@ public class PuckFrameButton : MonoBehaviour {
 			//値段データがある場合はトロフィーで解放できない
 			if (PuckStatusManager.GetPuckStatus(_eraserNo).mPrice > 0) {
 				this.lockObj[0].SetActive(false);
-				this.lockObj[1].SetActive(!GameSaveData.IsEraserUnlock(_eraserNo, GameSaveData.ERASER_COLOR_TYPE.NORMAL));
+				if (this.lockObj.Length > 1) {
+
+					this.lockObj[1].SetActive(!GameSaveData.IsEraserUnlock(_eraserNo, GameSaveData.ERASER_COLOR_TYPE.NORMAL));
+				}
 			}
 			else {
 				//解放用のトロフィー獲得数が設定されていればここの鍵の色を変化させる
