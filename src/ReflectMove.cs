@@ -50,6 +50,7 @@ public class ReflectMove : MonoBehaviour
 			}
 		}
 		timeCount = 0;
+		startDelay = START_DELAY;
 	}
 	// Update is called once per frame
 	void Update()
