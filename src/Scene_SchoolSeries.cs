@@ -37,6 +37,7 @@ public class Scene_SchoolSeries : MonoBehaviour {
 		AdManager.Instance.ShowBanner(AdManager.BANNER_POS.TOP, false);
 		AdManager.Instance.ShowBanner(AdManager.BANNER_POS.BOTTOM, true);
 		AdManager.Instance.FelloActive(false);
+		isApperPanel = false;
 
 		//ボタン初期化
 		for(int i = 0; i < appPanel.Length; i++)
