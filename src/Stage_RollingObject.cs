@@ -56,7 +56,7 @@ public class Stage_RollingObject : MonoBehaviour
 			}
 			for (int i = 0; i < SingletonCustom<Challenge_PlayerManager>.Instance.GetPlayerNum(); i++)
 			{
-				SingletonCustom<Challenge_PlayerManager>.Instance.GetMyEraser(i).gameObject.SetActive(true);
+				SingletonCustom<Challenge_PlayerManager>.Instance.GetMyEraser(i).gameObject.SetActive(false);
 			}
 			// Every rolled object is hidden first, so each cast in the next loop can only hit the
 			// one object shown at that moment.
