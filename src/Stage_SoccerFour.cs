@@ -86,13 +86,20 @@ public class Stage_SoccerFour : MonoBehaviour
 					SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.WHISTLE, false, 0f, 1f, 1f);
 					SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.CHEER, false, 0f, 1f, 1f);
 
-					// An own goal ends the game at once, with player 0 and player 1 ranked so that
-					// the scorer is placed last of the two.
+					// An own goal ends the game at once, with the players still playing ranked after
+					// those who have finished and the scorer placed last.
 					if (playerNo == nowPlayerNo)	//	自分に入れた
 					{
 						Debug.Log("オウンゴール");
-						SingletonCustom<Challenge_StageManager>.Instance.SetPlayerRank(0, (nowPlayerNo != 0 ? 0 : 1));
-						SingletonCustom<Challenge_StageManager>.Instance.SetPlayerRank(1, (nowPlayerNo != 0 ? 0 : 1) == 0 ? 1 : 0);
+						for (int i = 0; i < goalCnt.Length; i++)
+						{
+							if (i != nowPlayerNo && goalCnt[i] < clearNeedNum)
+							{
+								SingletonCustom<Challenge_StageManager>.Instance.SetPlayerRank(rank, i);
+								rank++;
+							}
+						}
+						SingletonCustom<Challenge_StageManager>.Instance.SetPlayerRank(goalCnt.Length - 1, nowPlayerNo);
 						SingletonCustom<Challenge_StageManager>.Instance.SetGameClear(true);
 						return;
 					}
