@@ -394,6 +394,23 @@ public class TestNetwork : MonoBehaviour
 	public void CallbackTime( NiftyNetwork.ReturnTime value )
 	{
 		Debug.Log( "APP_NUM:" + value.appNum );
+
+		testDialog.Hide ();
+
+		if( myId == "" )
+		{
+			Init ();
+			return;
+		}
+
+		logOutBt.Valid ();
+		updateEraserBt.Valid ();
+		findBt.Valid ();
+		if( rivalId != "" )
+		{
+			battleWinBt.Valid ();
+			battleLoseBt.Valid ();
+		}
 	}
 
 	/// <summary>
