@@ -71,6 +71,7 @@ public class Kakurenbo : MonoBehaviour {
 		bPlayerCheck = true;
         fFeintAngle = 0f;
         nFeintCnt = 0;
+        startDelay = START_DELAY;
     }
 	
 	// Update is called once per frame
@@ -93,7 +94,6 @@ if (StateBaseClass.CheckPauseFlg(StateBaseClass.PAUSE_LEVEL.GAME))
 		{
 			return;
 		}
-		// startDelay is never set, so it stays 0 and this branch never runs.
 		if (startDelay > 0f) {
 			startDelay -= Time.deltaTime;
 			return;
