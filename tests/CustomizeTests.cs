@@ -270,6 +270,14 @@ public class CustomizeTests : System.IDisposable
 		Drag(Cell(4, 4, 0), Cell(8, 8));
 		Assert.Equal("................/", Rows(4, 4));
 		Assert.Equal("........00....../", Rows(8, 8));
+		// A tap on the part without moving, then a drag from an empty cell: the tapped part stays where it is.
+		EngineInput.Press(Cell(8, 8, 0));
+		EngineLoop.Step();
+		EngineInput.Release();
+		EngineLoop.Step();
+		Drag(Cell(2, 2, 0), Cell(2, 12));
+		Assert.Equal("........00....../", Rows(8, 8));
+		Assert.Equal("................/", Rows(12, 12));
 		Click("Rot");
 		Assert.Equal("........0......./........0......./", Rows(8, 9));
 		Click("Reverse");

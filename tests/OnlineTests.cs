@@ -221,6 +221,9 @@ public class OnlineTests : IDisposable
 		online.helpDialog.ClickHide();
 		var name = Get<InputField>(Find<OnlineProfileUser>(), "textName");
 		name.text = "けしごむ太郎";
+		// An emptied age field reads as 0 and does not stop the profile from being saved.
+		Get<InputField>(Find<OnlineProfileUser>(), "textAge").text = "";
+		EngineLoop.Step();
 		Find<OnlineProfileUser>().NameCheck();
 		Find<OnlineProfile>().SendMessage("ClickEntry");
 		Assert.True(Shown(online.editableDialog, OnlineEditableDialog.DIALOG_TYPE.EDITABLE_EDIT_FIRST_CHECK));
@@ -230,6 +233,7 @@ public class OnlineTests : IDisposable
 		Assert.Equal(1, PlayerPrefs.GetInt("DEFINE_SIGNUP"));
 		var rec = Record(PlayerPrefs.GetString("DEFINE_OBJECTID"));
 		Assert.Equal(("けしごむ太郎", online.myData.address, 0), (rec.Get<string>("userName"), rec.Get<int>("address"), rec.Get<int>("battleWin")));
+		Assert.Equal((0, 0), (online.myData.age, rec.Get<int>("age")));
 		Assert.Equal(Scene_Online.STATE_TYPE.MAIN, online.StateType);
 		Assert.Equal("けしごむ太郎", Get<TextMesh>(Get<OnlineUser>(Find<OnlineMain>(), "myUser"), "textName").text);
 	}
