@@ -62,7 +62,7 @@ static class SceneWire
 	}
 }
 
-// Online mode (issue 12): the jobs through the online scene's own code over the backend stand-in.
+// Online mode: the jobs through the online scene's own code over the backend stand-in.
 public class OnlineTests : IDisposable
 {
 	// Every job runs through without an exception in the game's code.
