@@ -491,6 +491,26 @@ public class ChallengeTests : IDisposable
 		Assert.Equal(cleared, ResultShows("mClearObject"));
 	}
 
+	// Challenge_AreaAndRotCheck: the stopped eraser inside the area clears when tilted within range of CHECK_ROT.
+	[Fact]
+	public void AreaAndRotCheckClearsWhenTheStoppedEraserIsTiltedWithinRange()
+	{
+		PutChallengeScene(0, (root, stage) =>
+		{
+			var area = Child(root, "Area").AddComponent<Challenge_AreaAndRotCheck>();
+			area.CHECK_ROT_X = true;
+			area.CHECK_ROT = new Vector3(30f, 0f, 0f);
+			area.CHECK_ROT_RANGE = new Vector3(5f, 0f, 0f);
+		});
+		StartChallenge();
+		Shoot();
+		Land(Eraser);
+		EngineLoop.Step(2);
+		Eraser.transform.eulerAngles = new Vector3(32f, 0f, 0f);
+		StagePart<Challenge_AreaAndRotCheck>("Area").SendMessage("OnTriggerStay", Body(Eraser));
+		Assert.True(Stages.IsGameClear());
+	}
+
 	[Fact]
 	public void AllDeleteClearsWhenTheEraserStopsWithEveryMarkErased()
 	{
@@ -642,6 +662,8 @@ public class ChallengeTests : IDisposable
 		{
 			Assert.Equal(Stages.GetPlayerAnchor(i).transform.position, Players.GetMyEraser(i).transform.position);
 			Assert.Equal(new Vector3(i, 0f, -2f), Players.GetMyEraser(order[i]).transform.position);
+			// The reset anchor is the one the player was placed on.
+			Assert.Equal(new[] { Stages.GetPlayerAnchor(i) }, (GameObject[])Field(Players.GetMyEraser(i), "mCreateAnchor"));
 		}
 
 		Assert.Equal(order[0], Players.GetTurnNo());
@@ -804,5 +826,48 @@ public class ChallengeTests : IDisposable
 		Assert.True(Players.GetMyEraser(1).IsClear());
 		Assert.True(Stages.IsGameClear());
 		Assert.Equal(new[] { 1, 0 }, Stages.GetPlayerRank());
+	}
+
+	// Stage_SoccerFour: an own goal ends the match at once, the others ranked in order and the scorer last.
+	[Fact]
+	public void SoccerFourOwnGoalRanksEveryPlayerWithTheScorerLast()
+	{
+		PutPartyChallenge(BATTLE, 4, (root, stage) =>
+			Wire(Child(root, "Soccer").AddComponent<Stage_SoccerFour>(), "soccerBall", Target(root, "Ball"),
+				"goalCheck", Enumerable.Range(0, 4).Select(i => Wire(Child(root, "Goal" + i).AddComponent<Challenge_HitCheck>(), "IS_MOMENT", true)).ToArray(),
+				"goalNumText", Enumerable.Range(0, 4).Select(i => Child(root, "Score" + i).AddComponent<TextMesh>()).ToArray(),
+				"goalLid", Enumerable.Range(0, 4).Select(i => Child(root, "Lid" + i)).ToArray()));
+		StartChallenge();
+		ShootAndSettle();
+		ShootAndSettle();
+		Assert.False(Stages.IsGameClear());
+		ShootAndSettle(() => StagePart<Challenge_HitCheck>("Goal2").SendMessage("OnTriggerEnter", Body(Eraser)));
+
+		Assert.True(Stages.IsGameClear());
+		Assert.Equal(new[] { 0, 1, 3, 2 }, Stages.GetPlayerRank());
+	}
+
+	// Three players get the ranked reveal of their own layout, not an empty ranking that closes at once.
+	[Fact]
+	public void BattleRoyalWithThreePlayersShowsTheThreePlayerRanking()
+	{
+		PutPartyChallenge(BATTLE, 3, (root, stage) => stage.clearType = Challenge_Data.ClearType.BATTLE_ROYAL);
+		StartChallenge();
+		Shoot();
+		foreach (int knockedOff in new[] { 2, 1 })
+		{
+			Players.GetMyEraser(knockedOff).SendMessage("OnTriggerEnter", Goal().GetComponent<Collider>());
+			EngineLoop.Step();
+		}
+		Land(Eraser);
+		EngineLoop.RunSeconds(2f);
+
+		Assert.Equal(new[] { 0, 1, 2 }, Stages.GetPlayerRank());
+		var ranking = UnityEngine.Object.FindObjectOfType<PartyBattle_Result>();
+		Assert.True(ranking.IsInProduction());
+		Assert.True(((GameObject[])Field(ranking, "resultAnchor"))[1].activeSelf);
+		EngineLoop.RunSeconds(7f);
+		Assert.False(ranking.IsInProduction());
+		Assert.True(ResultShows("mClearObject"));
 	}
 }
